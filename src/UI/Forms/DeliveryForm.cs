@@ -1,0 +1,31 @@
+using System;
+using System.Windows.Forms;
+using FastFoodSystem.BLL.Managers;
+using FastFoodSystem.Models;
+using FastFoodSystem.DAL.Repositories;
+using System.Drawing;
+
+namespace FastFoodSystem.UI.Forms
+{
+    public partial class DeliveryForm : Form
+    {
+        private void BtnPrintInvoice_Click(object? sender, EventArgs e)
+        {
+            if (_selectedOrder == null || _selectedOrder.Id == 0) return;
+            
+            using (var invoiceForm = new InvoiceForm(_selectedOrder.Id))
+            {
+                invoiceForm.ShowDialog();
+            }
+        }
+
+        private void SetupIcons()
+        {
+            // توليد أيقونات LED محترفة
+            btnRefresh.Image = GenerateLedIcon(Color.FromArgb(52, 152, 219));     // أزرق مشرق
+            btnNewOrder.Image = GenerateLedIcon(Color.FromArgb(46, 204, 71));   // أخضر مشرق
+            btnPrintInvoice.Image = GenerateLedIcon(Color.FromArgb(241, 196, 15)); // ذهبي مشرق
+            btnPrint.Image = GenerateLedIcon(Color.FromArgb(155, 89, 182));      // بنفسجي مشرق
+        }
+    }
+}
