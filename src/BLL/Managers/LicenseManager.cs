@@ -150,7 +150,7 @@ namespace FastFoodSystem.BLL.Managers
             }
             catch
             {
-                string fallback = Math.Abs(Environment.MachineName.GetHashCode()).ToString("X8");
+                string fallback = Math.Abs(Environment.MachineName.GetHashCode()).ToString("X10");
                 return fallback.Substring(0, 5) + "-" + fallback.Substring(5, 5) + "-FFFF-FFFF";
             }
         }

@@ -79,7 +79,7 @@ namespace FastFoodSystem.BLL.Services
 
                 response.EnsureSuccessStatusCode();
 
-                string jsonString = await response.Content.ReadAsStringAsync(cancellationToken);
+                string jsonString = await response.Content.ReadAsStringAsync();
                 using var doc = JsonDocument.Parse(jsonString);
                 var root = doc.RootElement;
 
@@ -165,7 +165,7 @@ namespace FastFoodSystem.BLL.Services
 
                 var totalBytes = response.Content.Headers.ContentLength;
 
-                using var contentStream = await response.Content.ReadAsStreamAsync(cancellationToken);
+                using var contentStream = await response.Content.ReadAsStreamAsync();
                 using var fileStream = new FileStream(downloadedFile, FileMode.Create, FileAccess.Write, FileShare.None, 8192, true);
 
                 var buffer = new byte[8192];
@@ -189,7 +189,7 @@ namespace FastFoodSystem.BLL.Services
             // Apply update
             string currentDir = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/');
             string mainExe = Process.GetCurrentProcess().MainModule?.FileName ?? Path.Combine(currentDir, "FastFoodSystem.exe");
-            int myPid = Environment.ProcessId;
+            int myPid = Process.GetCurrentProcess().Id;
 
             if (downloadedFile.EndsWith(".exe", StringComparison.OrdinalIgnoreCase))
             {
@@ -205,7 +205,7 @@ namespace FastFoodSystem.BLL.Services
             {
                 string extractDir = Path.Combine(tempDir, "extracted");
                 Directory.CreateDirectory(extractDir);
-                ZipFile.ExtractToDirectory(downloadedFile, extractDir, overwriteFiles: true);
+                ZipFile.ExtractToDirectory(downloadedFile, extractDir);
 
                 string[] dirs = Directory.GetDirectories(extractDir);
                 string[] files = Directory.GetFiles(extractDir);

@@ -333,9 +333,8 @@ namespace FastFoodSystem.DAL.Repositories
         public List<LoyaltyReward> GetAllRewards()
         {
             var rewards = new List<LoyaltyReward>();
-            // Only active rewards, cheapest first. GetRewardById has no IsActive filter, so it
-            // still finds a reward that this list hides.
-            string sql = "SELECT * FROM LoyaltyRewards WHERE IsActive = 1 ORDER BY PointsRequired";
+            // Active and inactive rewards, cheapest first.
+            string sql = "SELECT * FROM LoyaltyRewards ORDER BY PointsRequired";
 
             using (var conn = DatabaseHelper.GetConnection())
             {
@@ -414,8 +413,8 @@ namespace FastFoodSystem.DAL.Repositories
         /// </summary>
         public void DeleteReward(int id)
         {
-            // Removes the row outright. To only hide a reward from GetAllRewards, set IsActive to
-            // false through UpdateReward instead.
+            // Removes the row outright. To only deactivate a reward, set IsActive to false through
+            // UpdateReward instead.
             string sql = "DELETE FROM LoyaltyRewards WHERE RewardId = @Id";
 
             using (var conn = DatabaseHelper.GetConnection())
@@ -565,8 +564,8 @@ namespace FastFoodSystem.DAL.Repositories
         public void UpdateReward(LoyaltyReward reward)
         {
             // Overwrites every editable column, including IsActive, and leaves RewardId and
-            // CreatedAt as stored. Setting IsActive to false removes the reward from GetAllRewards
-            // without deleting it.
+            // CreatedAt as stored. Setting IsActive to false deactivates the reward without
+            // deleting it.
             string sql = @"UPDATE LoyaltyRewards SET
                 RewardName = @Name,
                 Description = @Description,

@@ -55,7 +55,7 @@ namespace FastFoodSystem.DAL.Repositories
             {
                 "ViewDashboard", "ViewPOS", "ViewProducts", "ViewCategories", "ViewStock", 
                 "ViewReports", "ViewUsers", "ViewCustomers", "ViewSuppliers", "ViewPurchases", 
-                "ViewExpenses", "ViewSettings", "ViewRoles"
+                "ViewExpenses", "ViewSettings", "ViewRoles", "ViewTables", "ViewDelivery", "ViewLoyalty"
             };
             SavePermissions("Admin", allPerms);
 

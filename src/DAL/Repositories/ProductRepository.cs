@@ -1,7 +1,7 @@
 /*
  * Reads and writes rows of the products table and maps them to Product objects. The readers return
  * only rows with is_active = 1, and deleting a product just clears that flag. GetAllProducts is
- * served from CacheManager when an entry exists. AddProduct, UpdateProduct and DeleteProduct call
+ * served from CacheManager when an entry exists. AddProduct, UpdateProduct, DeleteProduct and UpdateStock call
  * CacheManager.InvalidateProducts so that the next GetAllProducts call rereads the table.
  */
 using System;
@@ -135,6 +135,7 @@ namespace FastFoodSystem.DAL.Repositories
                 { "@pid", productId }
             };
             DatabaseHelper.ExecuteNonQuery(sql, parameters);
+            CacheManager.InvalidateProducts();
         }
 
         /// <summary>

@@ -105,6 +105,7 @@ namespace FastFoodSystem.DAL.Repositories
                 };
                 DatabaseHelper.ExecuteNonQuery(sqlStock, stockParams);
             }
+            FastFoodSystem.BLL.Managers.CacheManager.InvalidateProducts();
         }
     }
 }

@@ -34,9 +34,9 @@ namespace FastFoodSystem.DAL.Repositories
                     SaveSetting("CompanyName", "مطعم المثال");
                 }
 
-                if (string.IsNullOrEmpty(GetSetting("Phone")))
+                if (string.IsNullOrEmpty(GetSetting("CompanyPhone")))
                 {
-                    SaveSetting("Phone", "0500000000");
+                    SaveSetting("CompanyPhone", "0500000000");
                 }
 
                 // Auto-detect and save logo path on first run if not set

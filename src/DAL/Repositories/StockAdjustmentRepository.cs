@@ -64,6 +64,7 @@ namespace FastFoodSystem.DAL.Repositories
                 { "@pid", adjustment.ProductId }
             };
             DatabaseHelper.ExecuteNonQuery(updateQuery, updateParams);
+            FastFoodSystem.BLL.Managers.CacheManager.InvalidateProducts();
         }
 
         public List<StockAdjustment> GetAdjustmentsByDate(DateTime from, DateTime to)

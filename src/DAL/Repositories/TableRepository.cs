@@ -159,7 +159,7 @@ namespace FastFoodSystem.DAL.Repositories
                 TableNumber = row["table_number"].ToString()!,
                 Name = row["name"].ToString()!,
                 Capacity = Convert.ToInt32(row["capacity"]),
-                Status = Enum.Parse<TableStatus>(row["status"].ToString()!),
+                Status = (TableStatus)Enum.Parse(typeof(TableStatus), row["status"].ToString()!),
                 Location = row["location"]?.ToString(),
                 Notes = row["notes"]?.ToString(),
                 OccupiedSince = row["occupied_since"] != DBNull.Value ? Convert.ToDateTime(row["occupied_since"]) : null,
