@@ -47,16 +47,12 @@ CREATE TABLE IF NOT EXISTS customers (
     address VARCHAR(255),
     balance DECIMAL(10,2) NOT NULL DEFAULT 0,
     points INT NOT NULL DEFAULT 0,
-    created_at DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
     KEY ix_customers_phone (phone)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4 COLLATE=utf8mb4_unicode_ci;
 
 CREATE TABLE IF NOT EXISTS categories (
     category_id INT AUTO_INCREMENT PRIMARY KEY,
-    name_ar VARCHAR(100) NOT NULL,
-    name_en VARCHAR(100),
-    is_active TINYINT(1) NOT NULL DEFAULT 1,
-    created_at DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+    name_ar VARCHAR(100) NOT NULL
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4 COLLATE=utf8mb4_unicode_ci;
 
 CREATE TABLE IF NOT EXISTS products (
@@ -287,3 +283,52 @@ VALUES (1, 'admin', '$2b$12$DKDDprY3C8yFxQLD7SdGhuy73uJRetbcjhTrMcf3LXQa2FJbBq1C
 -- Cash customer, used by the POS as customer id 1
 INSERT IGNORE INTO customers (customer_id, name, phone, address, balance, points)
 VALUES (1, 'عميل نقدي', '', '', 0, 0);
+
+-- ============================================================
+-- Delivery (DeliveryRepository)
+-- status holds the DeliveryStatus member name: Pending, Preparing, Ready, OutForDelivery,
+-- Delivered, Cancelled. delivery_time is set only while an order is Delivered. Drivers are
+-- soft-deleted (is_active = 0); an order's driver name is joined from delivery_drivers.
+-- ============================================================
+
+CREATE TABLE IF NOT EXISTS delivery_drivers (
+    driver_id INT AUTO_INCREMENT PRIMARY KEY,
+    driver_name VARCHAR(100) NOT NULL,
+    phone VARCHAR(20),
+    vehicle_type VARCHAR(50),
+    vehicle_plate VARCHAR(20),
+    is_available TINYINT(1) NOT NULL DEFAULT 1,
+    is_active TINYINT(1) NOT NULL DEFAULT 1,
+    join_date DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4 COLLATE=utf8mb4_unicode_ci;
+
+CREATE TABLE IF NOT EXISTS delivery_areas (
+    area_id INT AUTO_INCREMENT PRIMARY KEY,
+    area_name VARCHAR(100) NOT NULL,
+    delivery_fee DECIMAL(10,2) NOT NULL DEFAULT 0,
+    estimated_minutes INT NOT NULL DEFAULT 30,
+    is_active TINYINT(1) NOT NULL DEFAULT 1
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4 COLLATE=utf8mb4_unicode_ci;
+
+-- area keeps the area name as text, so deleting an area leaves its orders as they are
+CREATE TABLE IF NOT EXISTS delivery_orders (
+    delivery_order_id INT AUTO_INCREMENT PRIMARY KEY,
+    sale_id INT NULL,
+    customer_name VARCHAR(100) NOT NULL,
+    customer_phone VARCHAR(20),
+    delivery_address VARCHAR(255),
+    area VARCHAR(100),
+    order_amount DECIMAL(10,2) NOT NULL DEFAULT 0,
+    delivery_fee DECIMAL(10,2) NOT NULL DEFAULT 0,
+    total_amount DECIMAL(10,2) NOT NULL DEFAULT 0,
+    status VARCHAR(20) NOT NULL DEFAULT 'Pending',
+    driver_id INT NULL,
+    order_date DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    delivery_time DATETIME NULL,
+    payment_method VARCHAR(50) DEFAULT 'Cash',
+    is_paid TINYINT(1) NOT NULL DEFAULT 0,
+    notes TEXT,
+    KEY ix_delivery_orders_order_date (order_date),
+    CONSTRAINT fk_delivery_orders_sale FOREIGN KEY (sale_id) REFERENCES sales(sale_id) ON DELETE SET NULL,
+    CONSTRAINT fk_delivery_orders_driver FOREIGN KEY (driver_id) REFERENCES delivery_drivers(driver_id)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4 COLLATE=utf8mb4_unicode_ci;

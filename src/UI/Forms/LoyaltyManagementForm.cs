@@ -368,7 +368,7 @@ namespace FastFoodSystem.UI.Forms
             {
                 Width = 280,
                 Font = new Font("Segoe UI", 10F),
-                PlaceholderText = "ابحث باسم العميل أو برقم الهاتف...",
+                AccessibleDescription = "ابحث باسم العميل أو برقم الهاتف...",
                 Margin = new Padding(0, 4, 25, 0)
             };
             // Each keystroke reruns the in-memory filter over _allCustomers; nothing is fetched
@@ -533,7 +533,7 @@ namespace FastFoodSystem.UI.Forms
             {
                 Width = 280,
                 Font = new Font("Segoe UI", 10F),
-                PlaceholderText = "ابحث باسم المكافأة أو الوصف...",
+                AccessibleDescription = "ابحث باسم المكافأة أو الوصف...",
                 Margin = new Padding(0, 4, 25, 0)
             };
             // Typing refilters the cached rewards in memory by name or description.
@@ -1255,17 +1255,19 @@ namespace FastFoodSystem.UI.Forms
                         customerIdToLink = selectedCust.CustomerId;
                     }
 
-                    // The new member starts with the welcome amount as TotalPoints, no used
-                    // points, no spending, one visit, and join and last-visit times set to now.
+                    // The new member starts with no points, no used points, no spending, and join
+                    // and last-visit times set to now. The welcome amount and the one visit come
+                    // from AddPoints below with its ledger row; with no welcome points the visit is
+                    // counted here.
                     var loyaltyCust = new LoyaltyCustomer
                     {
                         CustomerId = customerIdToLink,
                         CustomerName = txtName.Text.Trim(),
                         CustomerPhone = txtPhone.Text.Trim(),
-                        TotalPoints = (int)numPoints.Value,
+                        TotalPoints = 0,
                         UsedPoints = 0,
                         TotalSpent = 0,
-                        VisitCount = 1,
+                        VisitCount = numPoints.Value > 0 ? 0 : 1,
                         JoinDate = DateTime.Now,
                         LastVisit = DateTime.Now,
                         MembershipLevel = levelStr

@@ -873,7 +873,7 @@ namespace FastFoodSystem.UI.Forms
 
                             // The delivery order records the sale total as both the order and
                             // total amount, with no delivery fee, and is marked paid. Its status
-                            // is WithDriver when a driver was chosen and Preparing otherwise. The
+                            // is OutForDelivery when a driver was chosen and Preparing otherwise. The
                             // driver's name is looked up by id, so an unknown driver leaves it
                             // null.
                             var deliveryOrder = new DeliveryOrder
@@ -886,7 +886,7 @@ namespace FastFoodSystem.UI.Forms
                                 OrderAmount = total,
                                 DeliveryFee = 0,
                                 TotalAmount = total,
-                                Status = _selectedDriverId.HasValue ? DeliveryStatus.WithDriver : DeliveryStatus.Preparing,
+                                Status = _selectedDriverId.HasValue ? DeliveryStatus.OutForDelivery : DeliveryStatus.Preparing,
                                 DriverId = _selectedDriverId,
                                 DriverName = driverName,
                                 OrderDate = DateTime.Now,
