@@ -68,7 +68,7 @@ namespace FastFoodSystem.BLL.Services
                 httpClient.DefaultRequestHeaders.UserAgent.ParseAdd("FastFoodSystem-AutoUpdater/1.2");
                 httpClient.DefaultRequestHeaders.Accept.ParseAdd("application/vnd.github.v3+json");
 
-                using var response = await httpClient.GetAsync(ReleasesApiUrl, cancellationToken);
+                using var response = await httpClient.GetAsync(Environment.GetEnvironmentVariable("FASTFOOD_RELEASES_URL") ?? ReleasesApiUrl, cancellationToken);
                 if (response.StatusCode == System.Net.HttpStatusCode.NotFound)
                 {
                     info.IsUpdateAvailable = false;

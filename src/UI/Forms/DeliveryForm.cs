@@ -11,9 +11,9 @@ namespace FastFoodSystem.UI.Forms
     {
         private void BtnPrintInvoice_Click(object? sender, EventArgs e)
         {
-            if (_selectedOrder == null || _selectedOrder.Id == 0) return;
+            if (_selectedOrder == null || _selectedOrder.DeliveryOrderId == 0) return;
             
-            using (var invoiceForm = new InvoiceForm(_selectedOrder.Id))
+            using (var invoiceForm = new InvoiceForm(_selectedOrder.DeliveryOrderId))
             {
                 invoiceForm.ShowDialog();
             }
