@@ -7,8 +7,14 @@
  * or curve routine. The pickers are the only state the queries share, so any repaint shows the
  * current range, not only a refresh.
  */
+using System.Globalization;
+using System.Text;
+using ClosedXML.Excel;
 using FastFoodSystem.DAL.Repositories;
 using FastFoodSystem.UI.Helpers;
+using PdfSharp.Drawing;
+using PdfSharp.Fonts;
+using PdfSharp.Pdf;
 
 namespace FastFoodSystem.UI.Forms;
 
@@ -781,8 +787,36 @@ public class AdvancedReportsForm : Form
         }
     }
 
+    /// <summary>
+    /// The range's figures in the order of the summary cards, summed from its daily summary.
+    /// </summary>
+    private List<(string Title, decimal Value, string Format)> GetSummary()
+    {
+        var days = _reportingRepo.GetDailySalesSummary(_dtpFrom.Value, _dtpTo.Value);
+        decimal total = days.Sum(d => d.TotalSales);
+        int count = days.Sum(d => d.InvoiceCount);
+        return new List<(string Title, decimal Value, string Format)>
+        {
+            ("إجمالي المبيعات", total, "N2"),
+            ("عدد الفواتير", count, "N0"),
+            ("متوسط الفاتورة", count > 0 ? Math.Round(total / count, 2) : 0, "N2"),
+            ("إجمالي الخصومات", days.Sum(d => d.TotalDiscount), "N2")
+        };
+    }
+
     private void UpdateSummaryCards()
     {
+        try
+        {
+            // Find returns the cards' value labels in the order the cards were added.
+            var labels = Controls.Find("ValueLabel", true);
+            var summary = GetSummary();
+            for (int i = 0; i < labels.Length; i++) labels[i].Text = summary[i].Value.ToString(summary[i].Format);
+        }
+        catch
+        {
+            // Silent fail
+        }
     }
 
     private void ExportReport()
@@ -796,11 +830,92 @@ public class AdvancedReportsForm : Form
             FileName = $"Report_{DateTime.Now:yyyyMMdd}"
         };
 
-        // Only an OK result shows the message; cancelling closes the dialog silently.
+        // Only an OK result writes the file, in the format its extension names, and shows the
+        // message; cancelling closes the dialog silently.
         if (dialog.ShowDialog() == DialogResult.OK)
         {
+            var rows = GetReportRows();
+            switch (Path.GetExtension(dialog.FileName).ToLowerInvariant())
+            {
+                case ".xlsx": ExportExcel(dialog.FileName, rows); break;
+                case ".pdf": ExportPdf(dialog.FileName, rows); break;
+                default:
+                    File.WriteAllLines(dialog.FileName, rows.Select(r => string.Join(",", r.Select(v => v is string t ? "\"" + t.Replace("\"", "\"\"") + "\"" : CellText(v)))), Encoding.UTF8);
+                    break;
+            }
             MessageBox.Show("تم تصدير التقرير بنجاح!", "تم", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
+    }
+
+    /// <summary>
+    /// The exported report as rows of cells, numbers kept as numbers: the title, the range, the
+    /// summary figures of the cards and the top products of the grid.
+    /// </summary>
+    private List<object[]> GetReportRows()
+    {
+        var rows = new List<object[]>
+        {
+            new object[] { "التقارير المتقدمة" },
+            new object[] { "من", _dtpFrom.Value.ToString("yyyy-MM-dd"), "إلى", _dtpTo.Value.ToString("yyyy-MM-dd") },
+            new object[0]
+        };
+        rows.AddRange(GetSummary().Select(s => new object[] { s.Title, s.Format == "N0" ? (object)(int)s.Value : s.Value }));
+        rows.Add(new object[0]);
+        rows.Add(new object[] { "#", "المنتج", "الكمية", "إجمالي المبيعات", "النسبة" });
+        rows.AddRange(_reportingRepo.GetTopSellingProducts(_dtpFrom.Value, _dtpTo.Value, 20)
+            .Select(p => new object[] { p.Rank, p.ProductName, p.Quantity, p.TotalSales, p.Percentage }));
+        return rows;
+    }
+
+    private static string CellText(object value) =>
+        value is decimal d ? d.ToString("0.00##", CultureInfo.InvariantCulture) : Convert.ToString(value, CultureInfo.InvariantCulture);
+
+    private static void ExportExcel(string path, List<object[]> rows)
+    {
+        using var workbook = new XLWorkbook();
+        var sheet = workbook.AddWorksheet("التقرير");
+        sheet.RightToLeft = true;
+        for (int r = 0; r < rows.Count; r++)
+            for (int c = 0; c < rows[r].Length; c++)
+                sheet.Cell(r + 1, c + 1).Value = XLCellValue.FromObject(rows[r][c], CultureInfo.InvariantCulture);
+        workbook.SaveAs(path);
+    }
+
+    /// <summary>
+    /// One A4 page, each row's cells set from the right edge leftwards, 110 points apart.
+    /// PDFsharp draws no Arabic joining or right-to-left runs, so Arabic words come out as
+    /// separate letters.
+    /// </summary>
+    private static void ExportPdf(string path, List<object[]> rows)
+    {
+        if (GlobalFontSettings.FontResolver == null) GlobalFontSettings.FontResolver = new ReportFontResolver();
+        using var document = new PdfDocument();
+        var page = document.AddPage();
+        using (var gfx = XGraphics.FromPdfPage(page))
+        {
+            var font = new XFont("Arial", 11);
+            for (int r = 0; r < rows.Count; r++)
+                for (int c = 0; c < rows[r].Length; c++)
+                    gfx.DrawString(CellText(rows[r][c]), font, XBrushes.Black, page.Width.Point - 40 - c * 110, 40 + r * 18, XStringFormats.TopRight);
+        }
+        document.Save(path);
+    }
+
+    /// <summary>
+    /// PDFsharp brings no fonts of its own; every face is read from Arial in the Windows fonts
+    /// folder or, where there is none, DejaVu Sans, both with Arabic letters.
+    /// </summary>
+    private class ReportFontResolver : IFontResolver
+    {
+        private static readonly string FontFile = new[]
+        {
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Fonts), "arial.ttf"),
+            "/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf"
+        }.First(File.Exists);
+
+        public FontResolverInfo ResolveTypeface(string familyName, bool bold, bool italic) => new FontResolverInfo("Report");
+
+        public byte[] GetFont(string faceName) => File.ReadAllBytes(FontFile);
     }
 
     protected override void OnLoad(EventArgs e)

@@ -5,6 +5,7 @@ namespace FastFoodSystem.UI.Forms
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Panel pnlTop;
         private System.Windows.Forms.Label lblTitle;
+        private System.Windows.Forms.Button btnAdvancedReports;
         private System.Windows.Forms.Panel pnlFilter;
         private System.Windows.Forms.DateTimePicker dtpFrom;
         private System.Windows.Forms.BindingSource salesBindingSource;
@@ -60,6 +61,7 @@ namespace FastFoodSystem.UI.Forms
         {
             this.pnlTop = new System.Windows.Forms.Panel();
             this.lblTitle = new System.Windows.Forms.Label();
+            this.btnAdvancedReports = new System.Windows.Forms.Button();
             this.pnlFilter = new System.Windows.Forms.Panel();
             this.dtpFrom = new System.Windows.Forms.DateTimePicker();
             this.dtpTo = new System.Windows.Forms.DateTimePicker();
@@ -117,6 +119,7 @@ namespace FastFoodSystem.UI.Forms
             // 
             this.pnlTop.BackColor = System.Drawing.Color.WhiteSmoke;
             this.pnlTop.Controls.Add(this.lblTitle);
+            this.pnlTop.Controls.Add(this.btnAdvancedReports);
             this.pnlTop.Dock = System.Windows.Forms.DockStyle.Top;
             this.pnlTop.Location = new System.Drawing.Point(0, 0);
             this.pnlTop.Name = "pnlTop";
@@ -133,6 +136,19 @@ namespace FastFoodSystem.UI.Forms
             this.lblTitle.TabIndex = 0;
             this.lblTitle.Text = "تقارير المبيعات";
             this.lblTitle.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            // 
+            // btnAdvancedReports
+            // 
+            this.btnAdvancedReports.BackColor = System.Drawing.Color.FromArgb(0, 123, 255);
+            this.btnAdvancedReports.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.btnAdvancedReports.ForeColor = System.Drawing.Color.White;
+            this.btnAdvancedReports.Location = new System.Drawing.Point(20, 8);
+            this.btnAdvancedReports.Name = "btnAdvancedReports";
+            this.btnAdvancedReports.Size = new System.Drawing.Size(140, 35);
+            this.btnAdvancedReports.TabIndex = 1;
+            this.btnAdvancedReports.Text = "التقارير المتقدمة";
+            this.btnAdvancedReports.UseVisualStyleBackColor = false;
+            this.btnAdvancedReports.Click += new System.EventHandler(this.btnAdvancedReports_Click);
             // 
             // pnlFilter
             // 

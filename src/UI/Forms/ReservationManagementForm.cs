@@ -260,12 +260,16 @@ namespace FastFoodSystem.UI.Forms
         {
             try
             {
-                // Only the Today filter passes a date to the repository; Upcoming and All both
-                // request with null.
+                // Today passes today's date and All the earliest date, so past bookings come back
+                // too; Upcoming requests with null, which the repository reads as today.
                 DateTime? filterDate = null;
                 if (_rbToday.Checked)
                 {
                     filterDate = DateTime.Today;
+                }
+                else if (_rbAll.Checked)
+                {
+                    filterDate = DateTime.MinValue;
                 }
 
                 // A null result is treated as an empty list, so the grid is cleared and the

@@ -3,7 +3,8 @@
  * checklist holds every permission PermissionManager defines. Selecting a role checks the
  * permissions stored for it, and _selectedRole remembers that role for save and delete. Saving
  * replaces the role's stored list with the checked items, then calls
- * PermissionManager.LoadPermissions. Adding a role stores its name with an empty permission list.
+ * PermissionManager.LoadPermissions. Adding a role lists and selects it; it is stored when its
+ * permissions are saved.
  */
 using System;
 using System.Collections.Generic;
@@ -78,10 +79,10 @@ public class RoleForm : System.Windows.Forms.Form
         // The duplicate check only matches the exact text of an existing list item.
         if (lstRoles.Items.Contains(newRole)) { System.Windows.Forms.MessageBox.Show("الدور موجود بالفعل"); return; }
         
-        // Saving an empty permission list is how a new role is created.
-        _repo.SavePermissions(newRole, new List<string>());
+        // A role exists only through its permission rows, so the new role is only listed and
+        // selected here, with nothing ticked; saving its permissions stores it.
         txtNewRole.Text = "";
-        LoadData();
+        lstRoles.SelectedIndex = lstRoles.Items.Add(newRole);
     }
 
     private void btnSave_Click(object sender, EventArgs e)

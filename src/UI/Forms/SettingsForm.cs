@@ -56,11 +56,25 @@ namespace FastFoodSystem.UI.Forms
 
         private void btnInvoiceSettings_Click(object sender, EventArgs e)
         {
-            // Only a confirmation message follows an OK result; no control on this form changes.
+            // The dialog starts from the stored settings (InvoicePrinter.GetDefaultSettings). An OK
+            // result is stored: the company lines under the keys this form edits, whose boxes
+            // follow, and the rest under Invoice* keys.
             using (var invoiceSettingsForm = new InvoiceSettingsForm(null))
             {
                 if (invoiceSettingsForm.ShowDialog() == DialogResult.OK)
                 {
+                    var invoice = invoiceSettingsForm.Settings;
+                    _settingsRepo.SaveSetting("CompanyName", txtCompanyName.Text = invoice.CompanyName);
+                    _settingsRepo.SaveSetting("CompanyAddress", txtAddress.Text = invoice.Address);
+                    _settingsRepo.SaveSetting("CompanyPhone", txtPhone.Text = invoice.Phone);
+                    _settingsRepo.SaveSetting("ReceiptFooterNote", txtFooterNote.Text = invoice.Footer);
+                    _settingsRepo.SaveSetting("InvoiceCompanyNameEn", invoice.CompanyNameEn);
+                    _settingsRepo.SaveSetting("InvoiceEmail", invoice.Email);
+                    _settingsRepo.SaveSetting("InvoiceTaxNumber", invoice.TaxNumber);
+                    _settingsRepo.SaveSetting("InvoicePaperSize", ((int)invoice.PaperSize).ToString());
+                    _settingsRepo.SaveSetting("InvoiceShowLogo", invoice.ShowLogo ? "1" : "0");
+                    _settingsRepo.SaveSetting("InvoiceShowBarcode", invoice.ShowBarcode ? "1" : "0");
+                    _settingsRepo.SaveSetting("InvoiceShowTaxDetails", invoice.ShowTaxDetails ? "1" : "0");
                     MessageBox.Show("تم حفظ إعدادات الفاتورة بنجاح", "نجاح", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }

@@ -514,7 +514,43 @@ namespace FastFoodSystem.UI.Forms
 
         private void AddItemsToOrder()
         {
-            MessageBox.Show("سيتم فتح قائمة المنتجات لإضافتها للطلب", "معلومة", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            using (var form = new Form())
+            {
+                form.Text = "إضافة أصناف";
+                form.Size = new Size(400, 250);
+                form.FormBorderStyle = FormBorderStyle.FixedDialog;
+                form.StartPosition = FormStartPosition.CenterParent;
+                form.RightToLeft = RightToLeft.Yes;
+                form.RightToLeftLayout = true;
+
+                var lblProduct = new Label { Text = "الصنف:", Location = new Point(250, 30), AutoSize = true };
+                var cmbProduct = new ComboBox { Location = new Point(50, 27), Width = 180, DropDownStyle = ComboBoxStyle.DropDownList, DisplayMember = "NameAr" };
+                cmbProduct.Items.AddRange(_productRepo.GetAllProducts().ToArray());
+
+                var lblQuantity = new Label { Text = "الكمية:", Location = new Point(250, 70), AutoSize = true };
+                var nudQuantity = new NumericUpDown { Location = new Point(50, 67), Width = 180, Minimum = 1, Maximum = 100, Value = 1 };
+
+                var btnAdd = new Button { Text = "إضافة", Location = new Point(130, 140), Size = new Size(100, 40), DialogResult = DialogResult.OK };
+                UI.Helpers.StyleHelper.ApplyButtonStyle(btnAdd);
+
+                form.Controls.AddRange(new Control[] { lblProduct, cmbProduct, lblQuantity, nudQuantity, btnAdd });
+                form.AcceptButton = btnAdd;
+
+                if (form.ShowDialog() == DialogResult.OK && cmbProduct.SelectedItem is Models.Product product)
+                {
+                    _tableRepo.AddItemToTableOrder(_currentOrder.TableOrderId, new Models.TableOrderItem
+                    {
+                        ProductId = product.ProductId,
+                        ProductName = product.NameAr,
+                        Quantity = (int)nudQuantity.Value,
+                        UnitPrice = product.Price,
+                        Subtotal = product.Price * nudQuantity.Value,
+                        Notes = ""
+                    });
+                    // Reread so that the order's view and checkout include the new line.
+                    _currentOrder = _tableRepo.GetActiveTableOrder(_selectedTable.TableId);
+                }
+            }
         }
 
         private void ViewOrderDetails()
@@ -548,6 +584,19 @@ namespace FastFoodSystem.UI.Forms
             var result = MessageBox.Show("هل تريد إتمام الدفع وإغلاق الطلب؟", "تأكيد", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             if (result == DialogResult.Yes)
             {
+                // The order's lines become one cash sale of their total, and the order is closed
+                // with that sale before the table is freed.
+                var total = _currentOrder.Items.Sum(i => i.Subtotal);
+                var sale = new Models.Sale { UserId = BLL.Services.AuthenticationService.CurrentUser?.UserId ?? 1, TotalAmount = total, FinalAmount = total, PaymentMethod = "Cash", Notes = "طاولة " + _selectedTable.TableNumber };
+                int saleId = new DAL.Repositories.SaleRepository().CreateSale(sale, _currentOrder.Items.Select(i => new Models.SaleItem
+                {
+                    ProductId = i.ProductId,
+                    ProductName = i.ProductName,
+                    Quantity = i.Quantity,
+                    UnitPrice = i.UnitPrice,
+                    Subtotal = i.Subtotal
+                }).ToList());
+                _tableRepo.CloseTableOrder(_currentOrder.TableOrderId, total, saleId);
                 _tableRepo.UpdateTableStatus(_selectedTable.TableId, Models.TableStatus.Available);
                 MessageBox.Show("تم إتمام الدفع بنجاح!", "تم", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 LoadTables();

@@ -1,0 +1,239 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using ClosedXML.Excel;
+using FastFoodSystem.BLL;
+using FastFoodSystem.BLL.Services;
+using FastFoodSystem.DAL;
+using FastFoodSystem.DAL.Repositories;
+using FastFoodSystem.Models;
+using FastFoodSystem.UI.Forms;
+using FastFoodSystem.UI.Helpers;
+using Xunit;
+
+namespace FastFoodSystem.Tests
+{
+    [Collection("db")]
+    public class ScreenJobsTests
+    {
+        static RestaurantTable NewTable(string number)
+        {
+            var repo = new TableRepository();
+            repo.AddTable(new RestaurantTable { TableNumber = number, Name = "طاولة " + number, Capacity = 4, Location = "", Notes = "", Status = TableStatus.Available });
+            return repo.GetAllTables().Single(t => t.TableNumber == number);
+        }
+
+        [Fact]
+        public void TableOrderWithTwoProductsIsCheckedOutAsOneSale()
+        {
+            Ui.Login();
+            var burger = DataLayerTests.NewProduct("TB-1", price: 12.5m);
+            var juice = DataLayerTests.NewProduct("TB-2", price: 7m);
+            var table = NewTable("T-50");
+            using (var ui = new Ui())
+            {
+                var form = Ui.Show(new TableManagementForm());
+                Ui.Call(form, "SelectTable", table);
+                ui.OnDialog = f => { Ui.Find<TextBox>(f).Text = "زبون الطاولة"; f.DialogResult = DialogResult.OK; return true; };
+                Ui.Click(Ui.Find<Button>(form, "فتح طلب جديد"));
+                foreach (var (product, quantity) in new[] { (burger, 2), (juice, 1) })
+                {
+                    ui.OnDialog = f =>
+                    {
+                        var products = Ui.Find<ComboBox>(f);
+                        products.SelectedItem = products.Items.Cast<Product>().Single(p => p.ProductId == product.ProductId);
+                        Ui.Find<NumericUpDown>(f).Value = quantity;
+                        f.DialogResult = DialogResult.OK;
+                        return true;
+                    };
+                    Ui.Click(Ui.Find<Button>(form, "+ إضافة أصناف"));
+                }
+                Ui.Click(Ui.Find<Button>(form, "عرض الطلب"));
+                Assert.Contains(burger.NameAr + " x2", ui.Messages.Last());
+                Assert.Contains(juice.NameAr + " x1", ui.Messages.Last());
+
+                Ui.Click(Ui.Find<Button>(form, "إتمام الدفع"));
+            }
+            var order = DatabaseHelper.ExecuteQuery("SELECT * FROM table_orders WHERE table_id = " + table.TableId).Rows[0];
+            Assert.Equal("Closed", order["status"]);
+            Assert.Equal(32m, Convert.ToDecimal(order["total_amount"]));
+            int saleId = Convert.ToInt32(order["sale_id"]);
+            Assert.Equal(32m, Convert.ToDecimal(DatabaseHelper.ExecuteScalar("SELECT final_amount FROM sales WHERE sale_id = " + saleId)));
+            Assert.Equal(2, Convert.ToInt32(DatabaseHelper.ExecuteScalar("SELECT COUNT(*) FROM sale_items WHERE sale_id = " + saleId)));
+            Assert.Equal(TableStatus.Available, new TableRepository().GetTableById(table.TableId).Status);
+        }
+
+        /// <summary>The last 30 days' sales, as the advanced reports' default range covers them.</summary>
+        static (decimal Total, int Count, decimal Discount) MonthFigures()
+        {
+            var row = DatabaseHelper.ExecuteQuery("SELECT IFNULL(SUM(final_amount), 0) t, COUNT(*) c, IFNULL(SUM(discount), 0) d FROM sales WHERE sale_date >= CURDATE() - INTERVAL 30 DAY").Rows[0];
+            return (Convert.ToDecimal(row["t"]), Convert.ToInt32(row["c"]), Convert.ToDecimal(row["d"]));
+        }
+
+        static void NewSale(string barcode)
+        {
+            var product = DataLayerTests.NewProduct(barcode);
+            new SaleRepository().CreateSale(new Sale { UserId = 1, TotalAmount = 25m, Discount = 1.5m, FinalAmount = 23.5m, PaymentMethod = "Cash", Notes = "" },
+                new List<SaleItem> { new SaleItem { ProductId = product.ProductId, Quantity = 2, UnitPrice = 12.5m, Subtotal = 25m } });
+        }
+
+        [Fact]
+        public void AdvancedReportsOpenFromReportFormWithThePeriodsTotals()
+        {
+            Ui.Login();
+            NewSale("AR-1");
+            var (total, count, discount) = MonthFigures();
+            using (var ui = new Ui())
+            {
+                string[] cards = null;
+                ui.OnDialog = f => { cards = f.Controls.Find("ValueLabel", true).Select(c => c.Text).ToArray(); return false; };
+                Ui.Click(Ui.Get<Button>(Ui.Show(new ReportForm()), "btnAdvancedReports"));
+                Assert.IsType<AdvancedReportsForm>(ui.Dialogs.Single());
+                Assert.Equal(new[] { total.ToString("N2"), count.ToString("N0"), Math.Round(total / count, 2).ToString("N2"), discount.ToString("N2") }, cards);
+            }
+        }
+
+        [Fact]
+        public void ReportIsExportedToExcelPdfAndCsv()
+        {
+            Ui.Login();
+            NewSale("EX-1");
+            var (sum, count, _) = MonthFigures();
+            string total = sum.ToString("0.00", CultureInfo.InvariantCulture);
+            string dir = Path.Combine(Path.GetTempPath(), "ffs-export-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            using (var ui = new Ui())
+            {
+                var form = Ui.Show(new AdvancedReportsForm());
+                foreach (var (filter, name) in new[] { (0, "r.xlsx"), (1, "r.pdf"), (2, "r.csv") })
+                {
+                    // Mono's save dialog: a file type list, a file name box, and Save as its accept button.
+                    ui.OnDialog = f =>
+                    {
+                        var boxes = f.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).ToList();
+                        boxes.Single(c => c.DropDownStyle == ComboBoxStyle.DropDownList).SelectedIndex = filter;
+                        boxes.Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = Path.Combine(dir, name);
+                        ((Button)f.AcceptButton).PerformClick();
+                        return true;
+                    };
+                    Ui.Click(Ui.Find<Button>(form, "📥 تصدير"));
+                }
+                Assert.Equal(3, ui.Messages.Count(m => m == "تم تصدير التقرير بنجاح!"));
+            }
+
+            using (var book = new XLWorkbook(Path.Combine(dir, "r.xlsx")))
+            {
+                var sheet = book.Worksheet(1);
+                Assert.Equal("إجمالي المبيعات", sheet.Cell(4, 1).GetString());
+                Assert.Equal(sum, sheet.Cell(4, 2).GetValue<decimal>());
+                Assert.Contains("صنف EX-1", sheet.Column(2).CellsUsed().Select(c => c.GetString()));
+            }
+            string pdf = Path.Combine(dir, "r.pdf");
+            Assert.StartsWith("%PDF", File.ReadAllText(pdf));
+            // PDFsharp writes figures in a WinAnsi font, so they stand as literal strings in the page's content.
+            var page = PdfSharp.Pdf.IO.PdfReader.Open(pdf, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import).Pages[0];
+            Assert.Contains("(" + total + ") Tj", System.Text.Encoding.ASCII.GetString(page.Contents.Elements.GetDictionary(0).Stream.UnfilteredValue));
+            var csv = File.ReadAllLines(Path.Combine(dir, "r.csv"));
+            Assert.Contains("\"إجمالي المبيعات\"," + total, csv);
+            Assert.Contains("\"عدد الفواتير\"," + count, csv);
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void NewRoleIsGivenPermissionsThatItsUserThenHas()
+        {
+            Ui.Login();
+            var form = Ui.Show(new RoleForm());
+            Ui.Get<TextBox>(form, "txtNewRole").Text = "Barista";
+            Ui.Click(Ui.Get<Button>(form, "btnAddRole"));
+            Assert.Equal("Barista", Ui.Get<ListBox>(form, "lstRoles").SelectedItem);
+            var permissions = Ui.Get<CheckedListBox>(form, "chkListPermissions");
+            permissions.SetItemChecked(permissions.Items.IndexOf("ViewTables"), true);
+            using (new Ui()) Ui.Click(Ui.Get<Button>(form, "btnSave"));
+            form.Dispose();
+
+            new UserRepository().AddUser(new User { Username = "barista1", PasswordHash = new AuthenticationService().HashPassword("pw1"), FullName = "باريستا", Role = "Barista", IsActive = true, Barcode = "B-2001" });
+            Ui.Login("barista1", "pw1");
+            // MainForm's sidebar shows each screen's button by UserHasPermission for the logged-in user.
+            Assert.True(PermissionManager.UserHasPermission(AuthenticationService.CurrentUser, "ViewTables"));
+            Assert.False(PermissionManager.UserHasPermission(AuthenticationService.CurrentUser, "ViewReports"));
+            Ui.Login();
+        }
+
+        [Fact]
+        public void MemberEnrolledWithWelcomePointsGetsThemOnce()
+        {
+            Ui.Login();
+            using (var ui = new Ui())
+            {
+                var form = Ui.Show(new LoyaltyManagementForm());
+                ui.OnDialog = f =>
+                {
+                    var boxes = f.Controls.OfType<TextBox>().ToList();
+                    boxes[0].Text = "عضو جديد";
+                    boxes[1].Text = "0566000111";
+                    Ui.Find<NumericUpDown>(f).Value = 50;
+                    f.DialogResult = DialogResult.OK;
+                    return true;
+                };
+                Ui.Call(form, "BtnAddCustomer_Click", null, EventArgs.Empty);
+            }
+            var repo = new LoyaltyRepository();
+            var member = repo.GetLoyaltyCustomerByPhone("0566000111");
+            Assert.Equal(50, member.TotalPoints);
+            Assert.Equal(1, member.VisitCount);
+            Assert.Single(repo.GetCustomerTransactions(member.LoyaltyCustomerId));
+        }
+
+        [Fact]
+        public void AllReservationsIncludePastOnes()
+        {
+            Ui.Login();
+            var table = NewTable("T-60");
+            new TableRepository().AddReservation(new TableReservation { TableId = table.TableId, CustomerName = "حجز قديم", CustomerPhone = "0577", NumberOfGuests = 2, ReservationDate = DateTime.Today.AddDays(-10), ReservationTime = new TimeSpan(19, 30, 0), Notes = "" });
+            var form = Ui.Show(new ReservationManagementForm());
+            var grid = Ui.Get<DataGridView>(form, "_dgvReservations");
+            Func<bool> listed = () => grid.Rows.Cast<DataGridViewRow>().Any(r => (string)r.Cells["CustomerName"].Value == "حجز قديم");
+            Ui.Get<RadioButton>(form, "_rbUpcoming").Checked = true;
+            Assert.False(listed());
+            Ui.Get<RadioButton>(form, "_rbAll").Checked = true;
+            Assert.True(listed());
+            form.Dispose();
+        }
+
+        [Fact]
+        public void InvoiceSettingsAreSavedAndSeenOnReopening()
+        {
+            Ui.Login();
+            using (var ui = new Ui())
+            {
+                var form = Ui.Show(new SettingsForm());
+                ui.OnDialog = f =>
+                {
+                    Ui.Get<TextBox>(f, "txtFooter").Text = "نسعد بخدمتكم دائماً";
+                    Ui.Get<TextBox>(f, "txtTaxNumber").Text = "300123";
+                    Ui.Get<ComboBox>(f, "cboPaperSize").SelectedIndex = (int)InvoiceSize.A4;
+                    Ui.Get<CheckBox>(f, "chkShowBarcode").Checked = false;
+                    Ui.Click(Ui.Get<Button>(f, "btnSave"));
+                    return true;
+                };
+                Ui.Click(Ui.Get<Button>(form, "btnInvoiceSettings"));
+                Assert.Equal("نسعد بخدمتكم دائماً", Ui.Get<TextBox>(form, "txtFooterNote").Text);
+
+                var seen = new List<object>();
+                ui.OnDialog = f =>
+                {
+                    seen.AddRange(new object[] { Ui.Get<TextBox>(f, "txtFooter").Text, Ui.Get<TextBox>(f, "txtTaxNumber").Text, Ui.Get<ComboBox>(f, "cboPaperSize").SelectedIndex, Ui.Get<CheckBox>(f, "chkShowBarcode").Checked });
+                    return false;
+                };
+                Ui.Click(Ui.Get<Button>(form, "btnInvoiceSettings"));
+                Assert.Equal(new object[] { "نسعد بخدمتكم دائماً", "300123", (int)InvoiceSize.A4, false }, seen);
+            }
+            Assert.Equal("نسعد بخدمتكم دائماً", new SettingsRepository().GetSetting("ReceiptFooterNote"));
+            Assert.Equal(InvoiceSize.A4, InvoicePrinter.GetDefaultSettings().PaperSize);
+        }
+    }
+}
