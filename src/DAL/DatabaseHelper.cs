@@ -1,7 +1,7 @@
 /*
  * The one way into MySQL for the repositories and forms. The connection string is the one that
- * SetupForm saves to db_config.txt in the working folder, read on first use, or the one set with
- * SetConnectionStringDirect. Every call opens its own connection and closes it before returning;
+ * SetupForm saves to db_config.txt in the working folder, read on first use (empty while the file is
+ * missing, so every call fails), or the one set with SetConnectionStringDirect. Every call opens its own connection and closes it before returning;
  * parameter values that are null are sent as SQL NULL.
  */
 using System;
@@ -15,7 +15,6 @@ namespace FastFoodSystem.DAL
     public static class DatabaseHelper
     {
         private const string ConfigFile = "db_config.txt";
-        private const string DefaultConnectionString = "Server=localhost;Port=3306;Database=fastfood_db;Uid=root;Pwd=;Charset=utf8mb4;";
 
         private static string _connectionString;
 
@@ -25,7 +24,7 @@ namespace FastFoodSystem.DAL
             {
                 if (_connectionString == null)
                 {
-                    _connectionString = File.Exists(ConfigFile) ? File.ReadAllText(ConfigFile).Trim() : DefaultConnectionString;
+                    _connectionString = File.Exists(ConfigFile) ? File.ReadAllText(ConfigFile).Trim() : "";
                 }
                 return _connectionString;
             }
