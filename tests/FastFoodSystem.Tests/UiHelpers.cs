@@ -12,7 +12,8 @@ namespace FastFoodSystem.Tests
     /// clicks its controls, and meets every modal dialog that opens meanwhile. A message box is
     /// answered with Answer (Yes or OK, whichever it offers, by default) and its text kept in
     /// Messages; any other modal form goes to OnDialog, which fills it in and closes it, or is
-    /// cancelled when OnDialog is null or returns false.
+    /// cancelled when OnDialog is null or returns false. With OnForm set, a top-level form shown
+    /// without ShowDialog (the main window under Application.Run) goes to OnForm, after the tick.
     /// </summary>
     public sealed class Ui : IDisposable
     {
@@ -21,6 +22,7 @@ namespace FastFoodSystem.Tests
         public readonly List<string> Messages = new List<string>();
         public bool Confirm = true;
         public Func<Form, bool> OnDialog;
+        public Action<Form> OnForm;
         public readonly List<Form> Dialogs = new List<Form>();
 
         readonly Timer _timer = new Timer { Interval = 20 };
@@ -34,9 +36,14 @@ namespace FastFoodSystem.Tests
 
         void Meet()
         {
-            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && !_seen.Contains(f)).ToList())
+            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => (f.Modal || OnForm != null && f.TopLevel) && f.Visible && !_seen.Contains(f)).ToList())
             {
                 _seen.Add(f);
+                if (!f.Modal)
+                {
+                    Later(f, () => OnForm(f));
+                    continue;
+                }
                 if (f.GetType().FullName == "System.Windows.Forms.MessageBox+MessageBoxForm")
                 {
                     Messages.Add((string)f.GetType().GetField("msgbox_text", Any).GetValue(f));
@@ -67,6 +74,14 @@ namespace FastFoodSystem.Tests
             form.Show();
             Application.DoEvents();
             return form;
+        }
+
+        /// <summary>Runs steps after the tick (or OnDialog) returns, so message boxes they open are met:
+        /// under Mono one opened inside the timer's tick blocks. True, for OnDialog.</summary>
+        public static bool Later(Form form, Action steps)
+        {
+            form.BeginInvoke(steps);
+            return true;
         }
 
         /// <summary>Raises a control's Click as a mouse click would.</summary>
