@@ -72,13 +72,9 @@ namespace FastFoodSystem.Tests
             return pos;
         }
 
-        // Clicks a dialog's button after OnDialog returns, so a message box it opens is met by the
-        // Ui timer instead of blocking inside the timer's tick.
-        static bool Press(Form f, Button b)
-        {
-            f.BeginInvoke(new Action(() => Ui.Click(b)));
-            return true;
-        }
+        // Clicks a dialog's button after OnDialog returns (Ui.Later), so a message box it opens is
+        // met by the Ui timer instead of blocking inside the timer's tick.
+        static bool Press(Form f, Button b) => Ui.Later(f, () => Ui.Click(b));
 
         static bool Press(Form f, string text) => Press(f, Ui.Find<Button>(f, text));
 
