@@ -169,6 +169,49 @@ namespace FastFoodSystem.Tests
         }
 
         [Fact]
+        public void NewOrderTypedUnderItsLabelsStoresNameAndPhoneAndItsCustomerIsPickedBelowTheHeader()
+        {
+            Ui.Login();
+            string name = Uniq("زبون "), phone = Uniq("05");
+            var seen = new List<string>();
+            using (var ui = new Ui())
+            {
+                var board = Ui.Show(new DeliveryManagementForm());
+                foreach (bool pick in new[] { false, true })
+                {
+                    ui.OnDialog = f =>
+                    {
+                        // The text box that stands under a label, as the user sees it.
+                        TextBox Under(string label)
+                        {
+                            var l = Ui.Find<Label>(f, label);
+                            return l.Parent.Controls.OfType<TextBox>().Single(t => t.Left == l.Left && t.Top > l.Top && t.Top - l.Top < 30);
+                        }
+                        var picker = Ui.Get<ComboBox>(f, "_cmbCustomerSearch");
+                        var header = f.Controls.OfType<Panel>().Single(p => p.Dock == DockStyle.Top);
+                        Assert.True(f.RectangleToClient(picker.Parent.RectangleToScreen(picker.Bounds)).Top >= header.Bottom, "the header leaves the picker uncovered");
+                        if (!pick)
+                        {
+                            Under("اسم العميل *:").Text = name;
+                            Under("رقم الهاتف *:").Text = phone;
+                            Under("عنوان التوصيل التفصيلي *:").Text = "حي الورود";
+                            Ui.Get<NumericUpDown>(f, "_numOrderAmount").Value = 30;
+                            return Press(f, "إنشاء الطلب");
+                        }
+                        picker.SelectedIndex = Index(picker, name + " - " + phone);
+                        seen.AddRange(new[] { Under("اسم العميل *:").Text, Under("رقم الهاتف *:").Text });
+                        return false;
+                    };
+                    Ui.Click(Ui.Get<Button>(board, "btnNewOrder"));
+                }
+            }
+            var order = Repo.GetAllDeliveryOrders().Single(o => o.CustomerPhone == phone);
+            Assert.Equal(name, order.CustomerName);
+            Assert.Equal(name, CustomerByPhone(phone).Name);
+            Assert.Equal(new[] { name, phone }, seen);
+        }
+
+        [Fact]
         public void DriversAreAddedEditedToggledAndDeleted()
         {
             string name = Uniq("سائق ");

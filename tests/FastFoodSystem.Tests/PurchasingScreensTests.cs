@@ -167,6 +167,36 @@ namespace FastFoodSystem.Tests
         }
 
         [Fact]
+        public void SuppliersPurchasesAndExpensesShowTheirFieldsAndButtonsInsideTheMainWindow()
+        {
+            Ui.Login();
+            using (var ui = new Ui())
+            {
+                var main = Ui.Show(new MainForm(AuthenticationService.CurrentUser));
+                main.WindowState = FormWindowState.Normal;
+                main.Size = new System.Drawing.Size(1920, 1050);
+                Application.DoEvents();
+                var content = Ui.Get<Panel>(main, "pnlContent");
+                foreach (var button in new[] { "btnSuppliers", "btnPurchases", "btnExpenses" })
+                {
+                    Ui.Click(Ui.Get<Button>(main, button));
+                    var screen = content.Controls.Cast<Control>().Single();
+                    var shown = new List<Control>();
+                    for (var open = new Queue<Control>(new[] { screen }); open.Count > 0;)
+                        foreach (Control c in open.Dequeue().Controls)
+                        {
+                            open.Enqueue(c);
+                            if (c is TextBoxBase || c is ComboBox || c is Button || c is DateTimePicker || c.Name == "lblTotal") shown.Add(c);
+                        }
+                    Assert.True(content.Width > 1600 && shown.Count > 5, button);
+                    foreach (var c in shown)
+                        Assert.True(content.ClientRectangle.Contains(content.RectangleToClient(c.Parent.RectangleToScreen(c.Bounds))), $"{button}: {c.Name} {c.Text}");
+                }
+                main.Close();
+            }
+        }
+
+        [Fact]
         public void ExpenseShowsInProfitAndLoss()
         {
             Ui.Login();

@@ -66,6 +66,39 @@ namespace FastFoodSystem.Tests
             Assert.Equal(TableStatus.Available, new TableRepository().GetTableById(table.TableId).Status);
         }
 
+        [Fact]
+        public void LastCartLineRemovedByItsButtonAndByTheDeleteKeyLeavesTheCartEmpty()
+        {
+            Ui.Login();
+            var burger = DataLayerTests.NewProduct("CART-1", price: 10m);
+            var fries = DataLayerTests.NewProduct("CART-2", price: 4m);
+            using (var ui = new Ui())
+            {
+                var pos = Ui.Show(new PosForm(AuthenticationService.CurrentUser));
+                var cart = Ui.Get<DataGridView>(pos, "dgvCart");
+                foreach (var product in new[] { burger, fries, fries }) Ui.Call(pos, "AddToCart", product);
+                // A click on the last line's X makes it the current cell, then raises CellClick.
+                int x = cart.Columns["Remove"].Index;
+                cart.CurrentCell = cart.Rows[1].Cells[x];
+                Ui.Call(pos, "DgvCart_CellClick", cart, new DataGridViewCellEventArgs(x, 1));
+                Assert.Equal(new[] { burger.ProductId }, Ui.Get<List<SaleItem>>(pos, "_cartItems").Select(i => i.ProductId));
+
+                // The keys act on the current line through the form's own key handling: + raises it,
+                // Delete removes it, the last line first, then the only one.
+                Ui.Call(pos, "AddToCart", fries);
+                cart.CurrentCell = cart.Rows[1].Cells[0];
+                Ui.Key(cart, Keys.Add);
+                Assert.Equal(new[] { 1, 2 }, Ui.Get<List<SaleItem>>(pos, "_cartItems").Select(i => i.Quantity));
+                Ui.Key(cart, Keys.Delete);
+                Assert.Equal(new[] { burger.ProductId }, Ui.Get<List<SaleItem>>(pos, "_cartItems").Select(i => i.ProductId));
+                Ui.Key(cart, Keys.Delete);
+                Assert.Empty(Ui.Get<List<SaleItem>>(pos, "_cartItems"));
+                Assert.Equal(0, cart.Rows.Count);
+                Assert.Equal(0m.ToString("C2"), Ui.Get<Label>(pos, "lblTotal").Text);
+                Assert.Empty(ui.Dialogs);
+            }
+        }
+
         /// <summary>The last 30 days' sales, as the advanced reports' default range covers them.</summary>
         static (decimal Total, int Count, decimal Discount) MonthFigures()
         {
@@ -213,7 +246,10 @@ namespace FastFoodSystem.Tests
                 var form = Ui.Show(new SettingsForm());
                 ui.OnDialog = f =>
                 {
-                    Ui.Get<TextBox>(f, "txtFooter").Text = "نسعد بخدمتكم دائماً";
+                    var footer = Ui.Get<TextBox>(f, "txtFooter");
+                    ((ScrollableControl)footer.Parent).ScrollControlIntoView(footer); // the company tab scrolls down to it
+                    Assert.True(footer.Parent.ClientRectangle.Contains(footer.Bounds), "the footer box is reachable");
+                    footer.Text = "نسعد بخدمتكم دائماً";
                     Ui.Get<TextBox>(f, "txtTaxNumber").Text = "300123";
                     Ui.Get<ComboBox>(f, "cboPaperSize").SelectedIndex = (int)InvoiceSize.A4;
                     Ui.Get<CheckBox>(f, "chkShowBarcode").Checked = false;

@@ -158,8 +158,9 @@ namespace FastFoodSystem.Tests
                         Ui.Get<TextBox>(f, "txtPassword").Text = "wrong";
                         Ui.Click(login);
                         Ui.Click(login); // the refused password was cleared: now it is empty
+                        code.Focus();
                         code.Text = barcode;
-                        typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(code, new object[] { new KeyEventArgs(Keys.Enter) });
+                        Ui.Key(code, Keys.Enter); // the scanner ends the code with Enter
                     });
                 }, m =>
                 {

@@ -111,16 +111,16 @@ namespace FastFoodSystem.Tests
         }
 
         [Fact]
-        public void SameVersionIsUpToDateAndServerDownFailsQuietly()
+        public void OlderReleaseIsNotOfferedAndServerDownFailsQuietly()
         {
             using (var ui = new Ui())
             {
-                using (var server = Serve(UpdateService.GetCurrentVersion()))
+                using (var server = Serve("1.1.0"))
                 {
                     CheckFromAbout();
                     server.Kill();
                 }
-                Assert.StartsWith("أنت تستخدم أحدث إصدار", ui.Messages.Single());
+                Assert.Equal("أنت تستخدم أحدث إصدار من البرنامج (1.2.0).\nلا توجد تحديثات جديدة حالياً.", ui.Messages.Single());
 
                 var port = new TcpListener(IPAddress.Loopback, 0);
                 port.Start();

@@ -91,6 +91,16 @@ namespace FastFoodSystem.Tests
             Application.DoEvents();
         }
 
+        /// <summary>Presses a key in a control as the message loop hands it on: first the form's key
+        /// handling (ProcessCmdKey, then ProcessDialogKey with its AcceptButton), then, unless that took
+        /// the key, the control's own KeyDown.</summary>
+        public static void Key(Control control, Keys key)
+        {
+            var msg = Message.Create(control.Handle, 0x100, (IntPtr)(int)key, IntPtr.Zero); // WM_KEYDOWN
+            if (!control.PreProcessMessage(ref msg)) typeof(Control).GetMethod("WndProc", Any).Invoke(control, new object[] { msg });
+            Application.DoEvents();
+        }
+
         /// <summary>A private field of a form, such as one of its controls.</summary>
         public static T Get<T>(object owner, string field)
         {

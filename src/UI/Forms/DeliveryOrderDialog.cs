@@ -168,8 +168,8 @@ namespace FastFoodSystem.UI.Forms
             pnlBody.Controls.Add(lblPhoneTitle);
             y += 22;
 
-            _txtName = new TextBox { Location = new Point(325, y), Size = new Size(cardW, 32), Font = new Font("Segoe UI", 10F) };
-            _txtPhone = new TextBox { Location = new Point(25, y), Size = new Size(cardW, 32), Font = new Font("Segoe UI", 10F) };
+            _txtName = new TextBox { Location = new Point(25, y), Size = new Size(cardW, 32), Font = new Font("Segoe UI", 10F) };
+            _txtPhone = new TextBox { Location = new Point(325, y), Size = new Size(cardW, 32), Font = new Font("Segoe UI", 10F) };
             // Typing a phone can fill the name and address from a known customer; see
             // TxtPhone_TextChanged.
             _txtPhone.TextChanged += TxtPhone_TextChanged;
@@ -344,6 +344,7 @@ namespace FastFoodSystem.UI.Forms
             y += 60;
 
             Controls.Add(pnlBody);
+            pnlBody.BringToFront(); // docked after the header, so the header does not cover its top
 
             // Buttons Panel
             Panel pnlButtons = new Panel { Dock = DockStyle.Bottom, Height = 65, BackColor = Color.FromArgb(241, 245, 249), Padding = new Padding(20, 12, 20, 12) };

@@ -175,10 +175,10 @@ namespace FastFoodSystem.UI.Forms
         /// <summary>Laid out as ProductForm, with a period filter and a footer for the total.</summary>
         private void InitializeComponent()
         {
-            var pnlTop = new Panel { Dock = DockStyle.Top, Height = 50, BackColor = Color.WhiteSmoke, Name = "pnlTop" };
+            var pnlTop = new Panel { Dock = DockStyle.Top, Size = new Size(900, 50), BackColor = Color.WhiteSmoke, Name = "pnlTop" };
             pnlTop.Controls.Add(new Label { Text = "إدارة المصاريف", Font = new Font("Segoe UI", 16F, FontStyle.Bold), Location = new Point(500, 10), Size = new Size(380, 30), TextAlign = ContentAlignment.MiddleRight, Anchor = AnchorStyles.Top | AnchorStyles.Right });
 
-            var pnlDetails = new Panel { Dock = DockStyle.Top, Height = 160, Name = "pnlDetails" };
+            var pnlDetails = new Panel { Dock = DockStyle.Top, Size = new Size(900, 160), Name = "pnlDetails" };
             txtDescription = Place(new TextBox { Name = "txtDescription" }, 570, 17, 200);
             txtAmount = Place(new TextBox { Name = "txtAmount", Text = "0" }, 340, 17, 100);
             dtpDate = Place(new DateTimePicker { Name = "dtpDate", Format = DateTimePickerFormat.Short }, 120, 17, 130);
@@ -195,7 +195,7 @@ namespace FastFoodSystem.UI.Forms
                 NewButton("btnClear", "جديد", Color.Gray, 340, 100, btnClear_Click)
             });
 
-            var pnlFilter = new Panel { Dock = DockStyle.Top, Height = 50, BackColor = Color.WhiteSmoke, Name = "pnlFilter" };
+            var pnlFilter = new Panel { Dock = DockStyle.Top, Size = new Size(900, 50), BackColor = Color.WhiteSmoke, Name = "pnlFilter" };
             dtpFrom = Place(new DateTimePicker { Name = "dtpFrom", Format = DateTimePickerFormat.Short }, 640, 12, 130);
             dtpTo = Place(new DateTimePicker { Name = "dtpTo", Format = DateTimePickerFormat.Short }, 450, 12, 130);
             pnlFilter.Controls.AddRange(new Control[]
@@ -205,7 +205,7 @@ namespace FastFoodSystem.UI.Forms
                 NewButton("btnShowAll", "الكل", Color.Gray, 220, 5, btnShowAll_Click)
             });
 
-            var pnlFooter = new Panel { Dock = DockStyle.Bottom, Height = 50, BackColor = Color.WhiteSmoke, Name = "pnlFooter" };
+            var pnlFooter = new Panel { Dock = DockStyle.Bottom, Size = new Size(900, 50), BackColor = Color.WhiteSmoke, Name = "pnlFooter" };
             lblTotal = Place(new Label { Name = "lblTotal", Text = "إجمالي المصاريف: 0.00", Font = new Font("Segoe UI", 14F, FontStyle.Bold), Height = 30, TextAlign = ContentAlignment.MiddleRight }, 500, 10, 380);
             pnlFooter.Controls.Add(lblTotal);
 

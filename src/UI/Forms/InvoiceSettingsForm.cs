@@ -84,7 +84,7 @@ namespace FastFoodSystem.UI.Forms
             };
 
             // ========== تاب معلومات الشركة ==========
-            tabCompany = new TabPage("معلومات الشركة");
+            tabCompany = new TabPage("معلومات الشركة") { AutoScroll = true };
             CreateCompanyTab();
 
             // ========== تاب إعدادات الطباعة ==========

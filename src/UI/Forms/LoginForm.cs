@@ -53,6 +53,9 @@ namespace FastFoodSystem.UI.Forms
 
             btnLogin.Click += btnLogin_Click;
             txtBarcode.KeyDown += txtBarcode_KeyDown;
+            // While the barcode box has the focus, Enter reaches its KeyDown instead of pressing btnLogin.
+            txtBarcode.Enter += (s, e) => AcceptButton = null;
+            txtBarcode.Leave += (s, e) => AcceptButton = btnLogin;
             AcceptButton = btnLogin;
             CancelButton = btnExit;
 

@@ -591,11 +591,14 @@ namespace FastFoodSystem.UI.Forms
 
         private void RefreshCart()
         {
+            int row = dgvCart.CurrentRow?.Index ?? 0;
             // Refresh binding to avoid column loss
             dgvCart.DataSource = null;
             // List<T> raises no change events, so the grid shows edits only after DataSource is
-            // cleared and set again.
-            dgvCart.DataSource = _cartItems;
+            // cleared and set again. A copy is bound, so a shrunk cart keeps no stale row position;
+            // the current line stays current while it is still there.
+            dgvCart.DataSource = _cartItems.ToList();
+            if (row < dgvCart.Rows.Count) dgvCart.CurrentCell = dgvCart.Rows[row].Cells[0];
 
             // The columns are taken from the InitializeCartGrid function
 

@@ -136,10 +136,10 @@ namespace FastFoodSystem.UI.Forms
         /// </summary>
         private void InitializeComponent()
         {
-            var pnlTop = new Panel { Dock = DockStyle.Top, Height = 50, BackColor = Color.WhiteSmoke, Name = "pnlTop" };
+            var pnlTop = new Panel { Dock = DockStyle.Top, Size = new Size(900, 50), BackColor = Color.WhiteSmoke, Name = "pnlTop" };
             pnlTop.Controls.Add(new Label { Text = "فواتير الشراء", Font = new Font("Segoe UI", 16F, FontStyle.Bold), Location = new Point(500, 10), Size = new Size(380, 30), TextAlign = ContentAlignment.MiddleRight, Anchor = AnchorStyles.Top | AnchorStyles.Right });
 
-            var pnlDetails = new Panel { Dock = DockStyle.Top, Height = 150, Name = "pnlDetails" };
+            var pnlDetails = new Panel { Dock = DockStyle.Top, Size = new Size(900, 150), Name = "pnlDetails" };
             cmbSupplier = Place(new ComboBox { Name = "cmbSupplier", DropDownStyle = ComboBoxStyle.DropDownList }, 570, 17, 200);
             txtInvoice = Place(new TextBox { Name = "txtInvoice" }, 340, 17, 130);
             txtNotes = Place(new TextBox { Name = "txtNotes" }, 20, 17, 230);
@@ -156,7 +156,7 @@ namespace FastFoodSystem.UI.Forms
                 NewButton("btnRemoveItem", "حذف صنف", Color.FromArgb(220, 53, 69), 560, 95, btnRemoveItem_Click)
             });
 
-            var pnlFooter = new Panel { Dock = DockStyle.Bottom, Height = 60, BackColor = Color.WhiteSmoke, Name = "pnlFooter" };
+            var pnlFooter = new Panel { Dock = DockStyle.Bottom, Size = new Size(900, 60), BackColor = Color.WhiteSmoke, Name = "pnlFooter" };
             lblTotal = Place(new Label { Name = "lblTotal", Text = "الإجمالي: 0.00", Font = new Font("Segoe UI", 14F, FontStyle.Bold), Height = 30, TextAlign = ContentAlignment.MiddleRight }, 500, 15, 380);
             var btnSave = NewButton("btnSave", "حفظ الفاتورة", Color.FromArgb(0, 123, 255), 20, 10, btnSave_Click);
             pnlFooter.Controls.AddRange(new Control[] { lblTotal, btnSave });

@@ -154,10 +154,10 @@ namespace FastFoodSystem.UI.Forms
         /// </summary>
         private void InitializeComponent()
         {
-            var pnlTop = new Panel { Dock = DockStyle.Top, Height = 50, BackColor = Color.WhiteSmoke, Name = "pnlTop" };
+            var pnlTop = new Panel { Dock = DockStyle.Top, Size = new Size(900, 50), BackColor = Color.WhiteSmoke, Name = "pnlTop" };
             pnlTop.Controls.Add(new Label { Text = "إدارة الموردين", Font = new Font("Segoe UI", 16F, FontStyle.Bold), Location = new Point(500, 10), Size = new Size(380, 30), TextAlign = ContentAlignment.MiddleRight, Anchor = AnchorStyles.Top | AnchorStyles.Right });
 
-            var pnlDetails = new Panel { Dock = DockStyle.Top, Height = 160, Name = "pnlDetails" };
+            var pnlDetails = new Panel { Dock = DockStyle.Top, Size = new Size(900, 160), Name = "pnlDetails" };
             txtName = Place(new TextBox { Name = "txtName" }, 570, 17, 200);
             txtPhone = Place(new TextBox { Name = "txtPhone" }, 240, 17, 200);
             txtCompany = Place(new TextBox { Name = "txtCompany" }, 570, 57, 200);
