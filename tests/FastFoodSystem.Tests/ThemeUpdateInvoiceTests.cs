@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -137,31 +138,60 @@ namespace FastFoodSystem.Tests
         }
 
         [Fact]
-        public void DeliveryOrderInvoiceShownByItsNumber()
+        public void DeliveryOrderMadeInTheInvoicesListIsShownAndPrintedFromItsRow()
         {
             Ui.Login();
-            var repo = new DeliveryRepository();
-            repo.AddDeliveryOrder(new DeliveryOrder { CustomerName = "زبون الفاتورة", CustomerPhone = "0555", DeliveryAddress = "حي النصر", Area = "الوسط", OrderAmount = 1200, DeliveryFee = 150, TotalAmount = 1350, Status = DeliveryStatus.Pending, OrderDate = DateTime.Now, PaymentMethod = "Cash" });
-            var order = repo.GetAllDeliveryOrders().First(o => o.CustomerName == "زبون الفاتورة");
+            string phone = "09" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var rows = new List<string>();
+            int unselected = -1;
+            bool listedAtOpen = false;
             using (var ui = new Ui())
             {
-                var delivery = Ui.Show(new DeliveryForm());
-                Ui.Set(delivery, "_selectedOrder", order);
-                string shown = null;
-                ui.OnDialog = f => { shown = string.Join("|", new[] { "lblTitle", "lblDetails", "lblTotals" }.Select(n => Ui.Get<Label>(f, n).Text)); return false; };
-                Ui.Click(Ui.Get<Button>(delivery, "btnPrintInvoice"));
-                Assert.IsType<InvoiceForm>(ui.Dialogs.Single());
-                Assert.StartsWith("فاتورة طلب توصيل رقم " + order.DeliveryOrderId + "|", shown);
-                Assert.Contains("العميل: زبون الفاتورة", shown);
-                Assert.EndsWith("الإجمالي: 1350.00 دج", shown);
-
-                string printed = null;
-                ui.OnDialog = f => { printed = ((PrintPreviewDialog)f).Document.DocumentName; return false; };
-                Ui.Click(Ui.Get<Button>(Ui.Show(new InvoiceForm(order.DeliveryOrderId)), "btnPrint"));
-                Assert.Equal("فاتورة رقم " + order.DeliveryOrderId, printed);
+                var board = Ui.Show(new DeliveryManagementForm());
+                ui.OnDialog = f =>
+                {
+                    if (f is DeliveryOrderDialog) return Ui.Later(f, () =>
+                    {
+                        Ui.Get<TextBox>(f, "_txtName").Text = "زبون الفاتورة";
+                        Ui.Get<TextBox>(f, "_txtPhone").Text = phone;
+                        Ui.Get<TextBox>(f, "_txtAddress").Text = "حي النصر";
+                        Ui.Get<NumericUpDown>(f, "_numOrderAmount").Value = 1200;
+                        Ui.Get<NumericUpDown>(f, "_numDeliveryFee").Value = 150;
+                        Ui.Click(Ui.Find<Button>(f, "إنشاء الطلب"));
+                    });
+                    if (f is InvoiceForm) rows.Add(string.Join("|", new[] { "lblTitle", "lblDetails", "lblTotals" }.Select(n => Ui.Get<Label>(f, n).Text)));
+                    if (f is PrintPreviewDialog p) rows.Add(p.Document.DocumentName);
+                    if (!(f is DeliveryForm)) return false;
+                    return Ui.Later(f, () =>
+                    {
+                        try
+                        {
+                            var grid = Ui.Get<DataGridView>(f, "dgvOrders");
+                            listedAtOpen = grid.DataSource != null;
+                            Ui.Click(Ui.Get<Button>(f, "btnNewOrder"));
+                            var row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[2].Value == phone);
+                            grid.ClearSelection();
+                            Ui.Click(Ui.Get<Button>(f, "btnPrintInvoice"));
+                            Ui.Click(Ui.Get<Button>(f, "btnPrint"));
+                            unselected = rows.Count;
+                            row.Selected = true;
+                            Ui.Click(Ui.Get<Button>(f, "btnPrintInvoice"));
+                            Ui.Click(Ui.Get<Button>(f, "btnPrint"));
+                        }
+                        finally { f.Close(); }
+                    });
+                };
+                Ui.Click(Ui.Find<Button>(board, "🧾 الفواتير"));
+                var order = Ui.Get<List<DeliveryOrder>>(board, "_allOrders").Single(o => o.CustomerPhone == phone);
+                Assert.Equal(new[] { typeof(DeliveryForm), typeof(DeliveryOrderDialog), typeof(InvoiceForm), typeof(PrintPreviewDialog) }, ui.Dialogs.Select(d => d.GetType()));
+                Assert.Equal((true, 0, 2), (listedAtOpen, unselected, rows.Count));
+                Assert.StartsWith("فاتورة طلب توصيل رقم " + order.DeliveryOrderId + "|", rows[0]);
+                Assert.Contains("العميل: زبون الفاتورة", rows[0]);
+                Assert.EndsWith("الإجمالي: 1350.00 دج", rows[0]);
+                Assert.Equal("فاتورة رقم " + order.DeliveryOrderId, rows[1]);
 
                 Ui.Show(new InvoiceForm(order.DeliveryOrderId + 1000));
-                Assert.Equal("لم يتم العثور على طلب التوصيل", ui.Messages.Single());
+                Assert.Equal(new[] { "تم إنشاء طلب التوصيل بنجاح", "لم يتم العثور على طلب التوصيل" }, ui.Messages);
             }
         }
     }

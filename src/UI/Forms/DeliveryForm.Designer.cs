@@ -13,6 +13,7 @@ namespace FastFoodSystem.UI.Forms
         private Button btnNewOrder;
         private Button btnPrintInvoice;
         private Button btnPrint;
+        private DataGridView dgvOrders;
 
         /// <summary>
         /// The order whose invoice btnPrintInvoice opens; null until one is chosen.
@@ -61,6 +62,7 @@ namespace FastFoodSystem.UI.Forms
             this.btnNewOrder = new Button();
             this.btnPrintInvoice = new Button();
             this.btnPrint = new Button();
+            this.dgvOrders = new DataGridView();
             this.pnlTop.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -81,6 +83,7 @@ namespace FastFoodSystem.UI.Forms
             this.btnRefresh.Size = new Size(130, 36);
             this.btnRefresh.Text = "تحديث";
             this.btnRefresh.TextImageRelation = TextImageRelation.ImageBeforeText;
+            this.btnRefresh.Click += new System.EventHandler(this.BtnRefresh_Click);
             // 
             // btnNewOrder
             // 
@@ -89,6 +92,7 @@ namespace FastFoodSystem.UI.Forms
             this.btnNewOrder.Size = new Size(130, 36);
             this.btnNewOrder.Text = "طلب جديد";
             this.btnNewOrder.TextImageRelation = TextImageRelation.ImageBeforeText;
+            this.btnNewOrder.Click += new System.EventHandler(this.BtnNewOrder_Click);
             // 
             // btnPrintInvoice
             // 
@@ -106,16 +110,39 @@ namespace FastFoodSystem.UI.Forms
             this.btnPrint.Size = new Size(130, 36);
             this.btnPrint.Text = "طباعة";
             this.btnPrint.TextImageRelation = TextImageRelation.ImageBeforeText;
+            this.btnPrint.Click += new System.EventHandler(this.BtnPrint_Click);
+            // 
+            // dgvOrders: the delivery orders, newest first; the selected row is _selectedOrder.
+            // 
+            this.dgvOrders.AllowUserToAddRows = false;
+            this.dgvOrders.AutoGenerateColumns = false;
+            this.dgvOrders.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
+            this.dgvOrders.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "DeliveryOrderId", HeaderText = "الرقم" });
+            this.dgvOrders.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "CustomerName", HeaderText = "العميل" });
+            this.dgvOrders.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "CustomerPhone", HeaderText = "الهاتف" });
+            this.dgvOrders.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "DeliveryAddress", HeaderText = "العنوان" });
+            this.dgvOrders.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "TotalAmount", HeaderText = "الإجمالي", DefaultCellStyle = { Format = "F2" } });
+            this.dgvOrders.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "StatusText", HeaderText = "الحالة" });
+            this.dgvOrders.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "OrderDateDisplay", HeaderText = "التاريخ" });
+            this.dgvOrders.Dock = DockStyle.Fill;
+            this.dgvOrders.MultiSelect = false;
+            this.dgvOrders.Name = "dgvOrders";
+            this.dgvOrders.ReadOnly = true;
+            this.dgvOrders.RowHeadersVisible = false;
+            this.dgvOrders.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            this.dgvOrders.SelectionChanged += new System.EventHandler(this.DgvOrders_SelectionChanged);
             // 
             // DeliveryForm
             // 
             this.ClientSize = new Size(900, 600);
+            this.Controls.Add(this.dgvOrders);
             this.Controls.Add(this.pnlTop);
             this.Name = "DeliveryForm";
             this.RightToLeft = RightToLeft.Yes;
             this.RightToLeftLayout = true;
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Text = "التوصيل";
+            this.Load += new System.EventHandler(this.BtnRefresh_Click);
             this.pnlTop.ResumeLayout(false);
             this.ResumeLayout(false);
         }

@@ -206,13 +206,27 @@ namespace FastFoodSystem.UI.Forms
             // Shares BtnManageDrivers_Click with the side-panel button of the same name.
             btnFilterBarDrivers.Click += BtnManageDrivers_Click;
 
+            // Opens DeliveryForm, the orders' list where an order's invoice is shown and printed.
+            Button btnFilterBarInvoices = new Button
+            {
+                Text = "🧾 الفواتير",
+                Size = new Size(130, 36),
+                Margin = new Padding(4, 2, 4, 2),
+                FlatStyle = FlatStyle.Flat,
+                Font = new Font("Segoe UI", 9.5f, FontStyle.Bold),
+                BackColor = Color.FromArgb(39, 174, 96),
+                ForeColor = Color.White,
+                Cursor = Cursors.Hand
+            };
+            btnFilterBarInvoices.Click += BtnInvoices_Click;
+
             // Because WrapContents is false and AutoScroll is true, buttons that don't fit in the
             // bar's width add a horizontal scrollbar instead of moving to a new row.
             pnlFilters.Controls.AddRange(new Control[] 
             { 
                 btnFilterAll, btnFilterPending, btnFilterPreparing, 
                 btnFilterReady, btnFilterOutForDelivery, btnFilterDelivered,
-                btnFilterBarAreas, btnFilterBarDrivers
+                btnFilterBarAreas, btnFilterBarDrivers, btnFilterBarInvoices
             });
 
             // Orders Flow Panel
@@ -1052,6 +1066,19 @@ namespace FastFoodSystem.UI.Forms
         private void BtnManageDrivers_Click(object sender, EventArgs e)
         {
             using (var frm = new DriverManagementForm())
+            {
+                frm.ShowDialog();
+                LoadData();
+            }
+        }
+
+        /// <summary>
+        /// Same pattern as the drivers form, for DeliveryForm: a new order made there is on the
+        /// board once it closes.
+        /// </summary>
+        private void BtnInvoices_Click(object sender, EventArgs e)
+        {
+            using (var frm = new DeliveryForm())
             {
                 frm.ShowDialog();
                 LoadData();

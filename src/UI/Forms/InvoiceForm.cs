@@ -95,7 +95,10 @@ namespace FastFoodSystem.UI.Forms
             }
         }
 
-        private void BtnPrint_Click(object? sender, EventArgs e)
+        private void BtnPrint_Click(object? sender, EventArgs e) => ShowPrintPreview();
+
+        /// <summary>The order as a receipt in InvoicePrinter's print preview; DeliveryForm's "Print" uses it too.</summary>
+        public void ShowPrintPreview()
         {
             var sale = new Sale
             {
