@@ -78,7 +78,7 @@ namespace FastFoodSystem.UI.Forms
             }
 
             btnPrint = new Button { Name = "btnPrint", Text = "طباعة", Location = new Point(325, 420), Size = new Size(120, 35), ForeColor = Color.White };
-            btnPrint.Click += BtnPrint_Click;
+            btnPrint.Click += (s, e) => ShowPrintPreview();
             btnClose = new Button { Name = "btnClose", Text = "إغلاق", Location = new Point(195, 420), Size = new Size(120, 35), ForeColor = Color.White };
             btnClose.Click += (s, e) => Close();
 
@@ -94,8 +94,6 @@ namespace FastFoodSystem.UI.Forms
                 Close();
             }
         }
-
-        private void BtnPrint_Click(object? sender, EventArgs e) => ShowPrintPreview();
 
         /// <summary>The order as a receipt in InvoicePrinter's print preview; DeliveryForm's "Print" uses it too.</summary>
         public void ShowPrintPreview()
