@@ -1,7 +1,8 @@
 /*
  * The one way into MySQL for the repositories and forms. The connection string is the one that
  * SetupForm saves to db_config.txt in the working folder, read on first use (empty while the file is
- * missing, so every call fails), or the one set with SetConnectionStringDirect. Every call opens its own connection and closes it before returning;
+ * missing, so every call fails), or the one set with SetConnectionStringDirect. Every call opens its own connection and closes it before returning,
+ * unless it is given a transaction, whose connection it then runs on;
  * parameter values that are null are sent as SQL NULL.
  */
 using System;
@@ -73,22 +74,24 @@ namespace FastFoodSystem.DAL
             }
         }
 
-        public static int ExecuteNonQuery(string sql, Dictionary<string, object> parameters = null)
+        public static int ExecuteNonQuery(string sql, Dictionary<string, object> parameters = null, MySqlTransaction transaction = null)
         {
-            using (var conn = GetConnection())
-            using (var cmd = CreateCommand(sql, conn, parameters))
+            using (var conn = transaction == null ? GetConnection() : null)
+            using (var cmd = CreateCommand(sql, conn ?? transaction.Connection, parameters))
             {
-                conn.Open();
+                cmd.Transaction = transaction;
+                conn?.Open();
                 return cmd.ExecuteNonQuery();
             }
         }
 
-        public static object ExecuteScalar(string sql, Dictionary<string, object> parameters = null)
+        public static object ExecuteScalar(string sql, Dictionary<string, object> parameters = null, MySqlTransaction transaction = null)
         {
-            using (var conn = GetConnection())
-            using (var cmd = CreateCommand(sql, conn, parameters))
+            using (var conn = transaction == null ? GetConnection() : null)
+            using (var cmd = CreateCommand(sql, conn ?? transaction.Connection, parameters))
             {
-                conn.Open();
+                cmd.Transaction = transaction;
+                conn?.Open();
                 return cmd.ExecuteScalar();
             }
         }

@@ -78,6 +78,11 @@ namespace FastFoodSystem.Tests
             settings.SaveSetting("LoyaltyEnabled", "0");
             sales.CreateSale(new Sale { UserId = 1, CustomerId = customerId, TotalAmount = 100m, FinalAmount = 100m, PaymentMethod = "Cash" }, new List<SaleItem>());
             Assert.Equal(5, Convert.ToInt32(DatabaseHelper.ExecuteScalar("SELECT points FROM customers WHERE customer_id = " + customerId)));
+
+            // A line that cannot be stored (no such product) stores neither the sale nor its other lines.
+            Assert.ThrowsAny<Exception>(() => sales.CreateSale(new Sale { UserId = 1, TotalAmount = 19m, FinalAmount = 19m, PaymentMethod = "Cash" },
+                new List<SaleItem> { new SaleItem { ProductId = product.ProductId, Quantity = 1, UnitPrice = 12.5m, Subtotal = 12.5m }, new SaleItem { ProductId = -1, Quantity = 1, UnitPrice = 6.5m, Subtotal = 6.5m } }));
+            Assert.Equal(dayCount + 2, sales.GetOrderCount(DateTime.Now));
         }
 
         [Fact]
@@ -126,6 +131,14 @@ namespace FastFoodSystem.Tests
             var after = products.GetAllProducts().Single(p => p.ProductId == product.ProductId);
             Assert.Equal(55, after.StockQuantity);
             Assert.Equal(2.5m, after.Cost);
+
+            // An item that cannot be stored (no such product) leaves no purchase and no stock change behind.
+            int purchaseCount = Convert.ToInt32(DatabaseHelper.ExecuteScalar("SELECT COUNT(*) FROM purchases"));
+            Assert.ThrowsAny<Exception>(() => new PurchaseRepository().CreatePurchase(
+                new Purchase { SupplierId = supplierId, UserId = 1, TotalAmount = 20m, InvoiceNumber = "INV-2", Notes = "" },
+                new List<PurchaseItem> { new PurchaseItem { ProductId = product.ProductId, Quantity = 10, UnitCost = 2m, Subtotal = 20m }, new PurchaseItem { ProductId = -1, Quantity = 1, UnitCost = 1m, Subtotal = 1m } }));
+            Assert.Equal(55, Convert.ToInt32(DatabaseHelper.ExecuteScalar("SELECT stock_quantity FROM products WHERE product_id = " + product.ProductId)));
+            Assert.Equal(purchaseCount, Convert.ToInt32(DatabaseHelper.ExecuteScalar("SELECT COUNT(*) FROM purchases")));
         }
 
         [Fact]

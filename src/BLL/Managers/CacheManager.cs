@@ -44,7 +44,7 @@ namespace FastFoodSystem.BLL.Managers
                 Value = value,
                 ExpirationTime = DateTime.Now.Add(expiration ?? TimeSpan.FromMinutes(30))
             };
-            _cache[key] = cacheItem;
+            lock (_cache) _cache[key] = cacheItem;
         }
 
         /// <summary>
@@ -52,6 +52,7 @@ namespace FastFoodSystem.BLL.Managers
         /// </summary>
         public static T? Get<T>(string key)
         {
+            lock (_cache)
             if (_cache.TryGetValue(key, out var cacheItem) && !cacheItem.IsExpired)
             {
                 return (T?)cacheItem.Value;
@@ -64,6 +65,7 @@ namespace FastFoodSystem.BLL.Managers
         /// </summary>
         public static bool TryGet<T>(string key, out T? value)
         {
+            lock (_cache)
             if (_cache.TryGetValue(key, out var cacheItem) && !cacheItem.IsExpired)
             {
                 value = (T?)cacheItem.Value;
@@ -78,7 +80,7 @@ namespace FastFoodSystem.BLL.Managers
         /// </summary>
         public static void Remove(string key)
         {
-            _cache.Remove(key);
+            lock (_cache) _cache.Remove(key);
         }
 
         /// <summary>
@@ -86,7 +88,7 @@ namespace FastFoodSystem.BLL.Managers
         /// </summary>
         public static void Clear()
         {
-            _cache.Clear();
+            lock (_cache) _cache.Clear();
         }
 
         /// <summary>
@@ -94,7 +96,7 @@ namespace FastFoodSystem.BLL.Managers
         /// </summary>
         public static bool Contains(string key)
         {
-            return _cache.ContainsKey(key) && !_cache[key].IsExpired;
+            lock (_cache) return _cache.ContainsKey(key) && !_cache[key].IsExpired;
         }
 
         /// <summary>
@@ -103,6 +105,7 @@ namespace FastFoodSystem.BLL.Managers
         public static Dictionary<string, object> GetStatistics()
         {
             int activeItems = 0;
+            lock (_cache)
             foreach (var item in _cache.Values)
             {
                 if (!item.IsExpired) activeItems++;
@@ -121,17 +124,20 @@ namespace FastFoodSystem.BLL.Managers
         private static void CleanupExpiredItems(object? sender, System.Timers.ElapsedEventArgs? e)
         {
             var expiredKeys = new List<string>();
-            foreach (var kvp in _cache)
+            lock (_cache)
             {
-                if (kvp.Value.IsExpired)
+                foreach (var kvp in _cache)
                 {
-                    expiredKeys.Add(kvp.Key);
+                    if (kvp.Value.IsExpired)
+                    {
+                        expiredKeys.Add(kvp.Key);
+                    }
                 }
-            }
 
-            foreach (string key in expiredKeys)
-            {
-                _cache.Remove(key);
+                foreach (string key in expiredKeys)
+                {
+                    _cache.Remove(key);
+                }
             }
         }
 

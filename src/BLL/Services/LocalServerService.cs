@@ -87,8 +87,11 @@ namespace FastFoodSystem.BLL.Services
                 Verb = "runas", // Elevation
                 WindowStyle = ProcessWindowStyle.Hidden
             };
-            var p = Process.Start(psi);
-            p.WaitForExit();
+            using (var p = Process.Start(psi))
+            {
+                p.WaitForExit();
+                if (p.ExitCode != 0) throw new Exception($"فشل تنفيذ الأمر: {exe} {args} (Exit Code: {p.ExitCode})");
+            }
         }
 
         public bool IsMysqlAvailable()
@@ -120,7 +123,7 @@ namespace FastFoodSystem.BLL.Services
                     WorkingDirectory = Path.GetDirectoryName(Path.GetDirectoryName(exe))
                 };
 
-                Process p = Process.Start(startInfo);
+                using Process p = Process.Start(startInfo);
                 
                 Thread.Sleep(2000);
                 if (p.HasExited)
@@ -145,7 +148,10 @@ namespace FastFoodSystem.BLL.Services
                     p.Dispose();
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                throw new Exception("فشل إيقاف السيرفر المحلي: " + ex.Message);
+            }
         }
     }
 }

@@ -71,7 +71,11 @@ namespace FastFoodSystem.DAL.Repositories
             // The INSERT and SELECT LAST_INSERT_ID() run as one command, so the id read back is
             // the one generated on that same connection. TotalAmount is stored as passed and is
             // not recomputed from the items.
-            int newPurchaseId = Convert.ToInt32(DatabaseHelper.ExecuteScalar(sql, parameters));
+            // The header, its items and the stock changes are committed together: a failing item stores none of them.
+            using var conn = DatabaseHelper.GetConnection();
+            conn.Open();
+            using var transaction = conn.BeginTransaction();
+            int newPurchaseId = Convert.ToInt32(DatabaseHelper.ExecuteScalar(sql, parameters, transaction));
 
             // 2. Insert Items and Update Stock
             foreach (var item in items)
@@ -89,7 +93,7 @@ namespace FastFoodSystem.DAL.Repositories
                     { "@cost", item.UnitCost },
                     { "@sub", item.Subtotal }
                 };
-                DatabaseHelper.ExecuteNonQuery(sqlItem, itemParams);
+                DatabaseHelper.ExecuteNonQuery(sqlItem, itemParams, transaction);
 
                 // Update Product Stock (Increase)
                 string sqlStock = "UPDATE products SET stock_quantity = stock_quantity + @qty, cost = @cost WHERE product_id = @id";
@@ -103,8 +107,9 @@ namespace FastFoodSystem.DAL.Repositories
                     { "@cost", item.UnitCost }, 
                     { "@id", item.ProductId }
                 };
-                DatabaseHelper.ExecuteNonQuery(sqlStock, stockParams);
+                DatabaseHelper.ExecuteNonQuery(sqlStock, stockParams, transaction);
             }
+            transaction.Commit();
             FastFoodSystem.BLL.Managers.CacheManager.InvalidateProducts();
         }
     }

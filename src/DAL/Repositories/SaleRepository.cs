@@ -1,6 +1,6 @@
 /*
  * Stores POS sales and reads them back. CreateSale inserts the sale header, then its line items
- * under the new id. For a sale tied to a customer, it then adds loyalty points using the
+ * under the new id, in one transaction. For a sale tied to a customer, it then adds loyalty points using the
  * LoyaltyEnabled and LoyaltyRate settings read through SettingsRepository. The readers either map
  * whole rows to Sale objects or return a day's total and invoice count as scalars.
  */
@@ -39,7 +39,11 @@ namespace FastFoodSystem.DAL.Repositories
 
             // The header insert and LAST_INSERT_ID() run as one command, so the returned id
             // belongs to this insert's connection. Every line item then carries it as sale_id.
-            int newSaleId = Convert.ToInt32(DatabaseHelper.ExecuteScalar(sqlSale, parameters));
+            // The header and its lines are committed together: a failing line stores none of them.
+            using var conn = DatabaseHelper.GetConnection();
+            conn.Open();
+            using var transaction = conn.BeginTransaction();
+            int newSaleId = Convert.ToInt32(DatabaseHelper.ExecuteScalar(sqlSale, parameters, transaction));
 
             foreach (var item in items)
             {
@@ -57,8 +61,9 @@ namespace FastFoodSystem.DAL.Repositories
                     { "@sub", item.Subtotal }
                 };
 
-                DatabaseHelper.ExecuteNonQuery(sqlItem, itemParams);
+                DatabaseHelper.ExecuteNonQuery(sqlItem, itemParams, transaction);
             }
+            transaction.Commit();
 
             // Award loyalty points if a customer is attached and loyalty program is enabled
             if (sale.CustomerId.HasValue && sale.CustomerId.Value > 0)
