@@ -147,6 +147,19 @@ namespace FastFoodSystem.Tests
                 Assert.Contains(Ui.Get<FlowLayoutPanel>(board, "flowOrders").Controls.Cast<Control>(), c => ((DeliveryOrder)c.Tag).DeliveryOrderId == id);
                 Assert.Equal(new[] { before[0] + 1, before[1] + 1, before[2], before[3] }, Stats(board));
 
+                // Its ten detail rows show inside the details box, above the actions; the cards and
+                // rows that a filter click or another selection replaces are disposed.
+                var old = Ui.Get<FlowLayoutPanel>(board, "flowOrders").Controls.Cast<Control>().ToList();
+                var card = Card(board, id);
+                Ui.Click(card);
+                var details = Ui.Get<GroupBox>(board, "grpOrderDetails");
+                var rows = details.Controls.Cast<Control>().ToList();
+                Assert.Equal(10, rows.Count);
+                Assert.All(rows, r => Assert.True(r.Bottom <= details.Height, r.Controls[0].Text));
+                Assert.True(Ui.Get<GroupBox>(board, "grpActions").Top >= details.Bottom);
+                Ui.Click(card);
+                Assert.All(old.Concat(rows), c => Assert.True(c.IsDisposed));
+
                 ui.OnDialog = f => { Type(f, "_txtAddress", "شارع 2"); return Press(f, "حفظ التعديلات"); };
                 Act(board, id, "btnEditOrder");
                 Assert.Equal("شارع 2", Order(id).DeliveryAddress);
@@ -276,9 +289,22 @@ namespace FastFoodSystem.Tests
                 var order = Repo.GetAllDeliveryOrders().Single(o => o.CustomerPhone == phone);
                 Assert.Equal((name, 175m, 200m), (order.Area, order.DeliveryFee, order.TotalAmount));
 
+                // An edit whose save fails (a name longer than the column) and is then cancelled
+                // leaves the area as stored for the toggle.
+                ui.OnDialog = f => Ui.Later(f, () =>
+                {
+                    Ui.Find<TextBox>(f).Text = new string('م', 101);
+                    Ui.Click(Ui.Find<Button>(f, "حفظ التعديلات"));
+                    if (f.Visible) Ui.Click(Ui.Find<Button>(f, "إلغاء"));
+                });
+                SelectRow(form, "_dgvAreas", area.AreaId);
+                Ui.Click(Ui.Find<Button>(form, "تعديل المنطقة"));
+                Assert.Contains(ui.Messages, m => m.StartsWith("خطأ في حفظ المنطقة"));
+
                 SelectRow(form, "_dgvAreas", area.AreaId);
                 Ui.Click(Ui.Find<Button>(form, "تفعيل / تعطيل"));
                 Assert.DoesNotContain(Repo.GetActiveAreas(), a => a.AreaId == area.AreaId);
+                Assert.Equal((name, 175m), Repo.GetAllAreas().Where(a => a.AreaId == area.AreaId).Select(a => (a.AreaName, a.DeliveryFee)).Single());
                 Assert.Equal(-1, Index(Ui.Get<ComboBox>(Ui.Show(new DeliveryOrderDialog()), "_cmbArea"), name));
 
                 SelectRow(form, "_dgvAreas", area.AreaId);
@@ -367,11 +393,15 @@ namespace FastFoodSystem.Tests
         }
 
         [Fact]
-        public void EditingAnOrderKeepsItsDateAndDeliveryStampUntilTheStatusLeavesDelivered()
+        public void EditingAnOrderKeepsItsDateFeeAndDeliveryStampUntilTheStatusLeavesDelivered()
         {
             Ui.Login();
             var yesterday = DateTime.Today.AddDays(-1).AddHours(12);
             int id = NewOrder(DeliveryStatus.Delivered, null, yesterday);
+            // The order went to its area at a fee of 5, which the area has since raised to 175.
+            string area = Uniq("منطقة ");
+            Repo.AddArea(new DeliveryArea { AreaName = area, DeliveryFee = 175, EstimatedMinutes = 30, IsActive = true });
+            Scalar("UPDATE delivery_orders SET area = @p, delivery_fee = 5, total_amount = 15 WHERE delivery_order_id = " + id, area);
             Assert.NotNull(Order(id).DeliveryTime); // an order added as Delivered is stamped
             SetStamp(id, yesterday.AddHours(1));
             using (var ui = new Ui())
@@ -388,6 +418,7 @@ namespace FastFoodSystem.Tests
                 Act(board, id, "btnEditOrder");
                 var o = Order(id);
                 Assert.Equal(("ملاحظة", yesterday, (DateTime?)yesterday.AddHours(1)), (o.Notes, o.OrderDate, o.DeliveryTime));
+                Assert.Equal((area, 5m, 15m), (o.Area, o.DeliveryFee, o.TotalAmount));
                 Assert.Equal(today, Stats(board)[3]); // stamped yesterday, not counted today
 
                 toReady = true;

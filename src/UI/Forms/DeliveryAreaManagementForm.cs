@@ -27,8 +27,8 @@ namespace FastFoodSystem.UI.Forms
         private DataGridView _dgvAreas;
         /// <summary>
         /// Holds the objects behind the grid rows; GetSelectedArea finds the selected area here by
-        /// AreaId, so LoadAreas replaces it at the same time it refills the grid. Edits and toggles
-        /// change these objects in place.
+        /// AreaId, so LoadAreas replaces it at the same time it refills the grid. Toggles change
+        /// these objects in place.
         /// </summary>
         private List<DeliveryArea> _areasList;
 
@@ -299,13 +299,14 @@ namespace FastFoodSystem.UI.Forms
             {
                 // The flag is flipped on the cached object and that object is saved whole, so its
                 // other fields are written back unchanged. LoadAreas then re-reads everything, so
-                // the grid shows the stored state.
+                // the grid shows the stored state; a failed save flips the flag back.
                 area.IsActive = !area.IsActive;
                 _deliveryRepo.UpdateArea(area);
                 LoadAreas();
             }
             catch (Exception ex)
             {
+                area.IsActive = !area.IsActive;
                 MessageBox.Show("خطأ في تغيير حالة المنطقة: " + ex.Message, "خطأ", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -336,8 +337,8 @@ namespace FastFoodSystem.UI.Forms
         }
 
         /// <summary>
-        /// A null argument means add and a non-null one means edit. In edit mode the dialog writes
-        /// straight into the cached object that was passed in.
+        /// A null argument means add and a non-null one means edit. In edit mode the dialog saves a
+        /// copy of the cached object that was passed in, and the reload then replaces the cache.
         /// </summary>
         private void ShowAreaDialog(DeliveryArea areaToEdit = null)
         {
@@ -459,13 +460,16 @@ namespace FastFoodSystem.UI.Forms
                     {
                         if (isEdit)
                         {
-                            areaToEdit.AreaName = txtName.Text.Trim();
-                            areaToEdit.DeliveryFee = numFee.Value;
+                            // A copy carries the entered values, so a failed save leaves the cached
+                            // area as stored.
+                            var edited = new DeliveryArea { AreaId = areaToEdit.AreaId };
+                            edited.AreaName = txtName.Text.Trim();
+                            edited.DeliveryFee = numFee.Value;
                             // DecimalPlaces is 0 for this control, so the decimal Value is a whole
                             // number and the cast drops nothing.
-                            areaToEdit.EstimatedMinutes = (int)numMinutes.Value;
-                            areaToEdit.IsActive = chkActive.Checked;
-                            _deliveryRepo.UpdateArea(areaToEdit);
+                            edited.EstimatedMinutes = (int)numMinutes.Value;
+                            edited.IsActive = chkActive.Checked;
+                            _deliveryRepo.UpdateArea(edited);
                             MessageBox.Show("تم تحديث بيانات المنطقة بنجاح", "تم التعديل", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
                         else

@@ -33,7 +33,7 @@ namespace FastFoodSystem.UI.Forms
         /// Full cached order list that statistics and filtering work from; only LoadData replaces
         /// it, so filter clicks never query the repository.
         /// </summary>
-        private List<DeliveryOrder> _allOrders;
+        private List<DeliveryOrder> _allOrders = new List<DeliveryOrder>();
         private DeliveryStatus _currentFilter;
 
         // UI Controls
@@ -253,7 +253,7 @@ namespace FastFoodSystem.UI.Forms
             {
                 Text = "تفاصيل الطلب",
                 Location = new Point(10, 10),
-                Size = new Size(315, 180),
+                Size = new Size(315, 340),
                 Font = new Font("Segoe UI", 10, FontStyle.Bold)
             };
 
@@ -261,7 +261,7 @@ namespace FastFoodSystem.UI.Forms
             grpActions = new GroupBox
             {
                 Text = "الإجراءات",
-                Location = new Point(10, 195),
+                Location = new Point(10, 355),
                 Size = new Size(315, 215),
                 Font = new Font("Segoe UI", 10, FontStyle.Bold)
             };
@@ -296,8 +296,8 @@ namespace FastFoodSystem.UI.Forms
                 btnManageDrivers, btnManageAreas
             });
 
-            // The details group sits at y 10 and the actions group at y 195, just below the
-            // details group's 180 px height.
+            // The details group sits at y 10 and the actions group at y 355, just below the
+            // details group's 340 px height, which holds the ten detail rows down to y 325.
             pnlSidePanel.Controls.AddRange(new Control[] { grpOrderDetails, grpActions });
 
             // Add all to form
@@ -447,9 +447,14 @@ namespace FastFoodSystem.UI.Forms
         /// </summary>
         private void FilterOrders(DeliveryStatus? status)
         {
-            // Old cards are removed before new ones are added, so switching filters never stacks
-            // duplicate cards.
-            flowOrders.Controls.Clear();
+            // Old cards are removed and disposed, with their labels' fonts, before new ones are
+            // added, so switching filters never stacks duplicate cards or keeps their handles.
+            foreach (Control card in flowOrders.Controls.Cast<Control>().ToList())
+            {
+                var fonts = card.Controls.OfType<Label>().Select(l => l.Font).ToList();
+                card.Dispose();
+                fonts.ForEach(f => f.Dispose());
+            }
             
             // With a status set, a new filtered list is built; with null, the cached list itself
             // is used, and it is only read.
@@ -633,12 +638,17 @@ namespace FastFoodSystem.UI.Forms
         }
 
         /// <summary>
-        /// Clears the previous rows, then stacks ten label and value rows from y 30, each 30 px
-        /// below the last.
+        /// Disposes the previous rows with their labels' fonts, then stacks ten label and value
+        /// rows from y 30, each 30 px below the last.
         /// </summary>
         private void DisplayOrderDetails(DeliveryOrder order)
         {
-            grpOrderDetails.Controls.Clear();
+            foreach (Control row in grpOrderDetails.Controls.Cast<Control>().ToList())
+            {
+                var fonts = row.Controls.OfType<Label>().Select(l => l.Font).ToList();
+                row.Dispose();
+                fonts.ForEach(f => f.Dispose());
+            }
 
             int yPos = 30;
             
@@ -944,11 +954,12 @@ namespace FastFoodSystem.UI.Forms
 
                 dlg.Controls.AddRange(new Control[] { lblDriver, cmbDriver, btnAssign, btnCancel });
 
-                // Reloads only after a successful assignment; the selected order object is kept as
-                // it was.
+                // Reloads only after a successful assignment, then selects the reloaded order so the
+                // details and later dialogs show its new status and driver.
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
                     LoadData();
+                    SelectOrder(_allOrders.First(o => o.DeliveryOrderId == _selectedOrder.DeliveryOrderId));
                 }
             }
         }
@@ -1054,8 +1065,10 @@ namespace FastFoodSystem.UI.Forms
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
                     // The reload switches to the Pending view, so an order moved to another status
-                    // drops out of sight until that filter is chosen.
+                    // drops out of sight until that filter is chosen. The reloaded order is then
+                    // selected, so the details show its new status.
                     LoadData();
+                    SelectOrder(_allOrders.First(o => o.DeliveryOrderId == _selectedOrder.DeliveryOrderId));
                 }
             }
         }

@@ -442,7 +442,6 @@ namespace FastFoodSystem.UI.Forms
             // An amount below 0 or above the control's Maximum throws here, and the exception
             // leaves the constructor.
             _numOrderAmount.Value = _existingOrder.OrderAmount;
-            _numDeliveryFee.Value = _existingOrder.DeliveryFee;
             _chkIsPaid.Checked = _existingOrder.IsPaid;
             _txtNotes.Text = _existingOrder.Notes;
 
@@ -453,7 +452,7 @@ namespace FastFoodSystem.UI.Forms
                 // so item i pairs with _areas[i - 1]. With no match the combo stays on the
                 // placeholder and a later save writes an empty area. A match raises
                 // CmbArea_SelectedIndexChanged, which sets the fee field to that area's current
-                // fee after the stored fee was assigned above.
+                // fee; the stored fee is assigned after it below.
                 for (int i = 1; i < _cmbArea.Items.Count; i++)
                 {
                     if (i - 1 < _areas.Count && _areas[i - 1].AreaName == _existingOrder.Area)
@@ -463,6 +462,7 @@ namespace FastFoodSystem.UI.Forms
                     }
                 }
             }
+            _numDeliveryFee.Value = _existingOrder.DeliveryFee;
 
             // Driver matching
             if (_existingOrder.DriverId.HasValue)

@@ -202,7 +202,8 @@ namespace FastFoodSystem.UI.Forms
 
         /// <summary>
         /// A null driver means add mode. Otherwise the form fields start from the driver's current
-        /// values, and on save that same cached object is changed and passed to UpdateDriver.
+        /// values, and on save a copy of that cached object with the new values goes to
+        /// UpdateDriver.
         /// </summary>
         private void ShowDriverDialog(DeliveryDriver? driver = null)
         {
@@ -289,14 +290,15 @@ namespace FastFoodSystem.UI.Forms
                 {
                     if (isEdit)
                     {
-                        // These assignments change the object held in _driversList itself before
-                        // it is sent to UpdateDriver.
-                        driver!.DriverName = txtName.Text.Trim();
-                        driver.Phone = txtPhone.Text.Trim();
-                        driver.VehicleType = vt;
-                        driver.VehiclePlate = txtPlate.Text.Trim();
-                        driver.IsAvailable = chkAvail.Checked;
-                        _deliveryRepo.UpdateDriver(driver);
+                        // A copy carries the form values to UpdateDriver, so a failed save leaves
+                        // the object held in _driversList as stored.
+                        var edited = new DeliveryDriver { DriverId = driver!.DriverId };
+                        edited.DriverName = txtName.Text.Trim();
+                        edited.Phone = txtPhone.Text.Trim();
+                        edited.VehicleType = vt;
+                        edited.VehiclePlate = txtPlate.Text.Trim();
+                        edited.IsAvailable = chkAvail.Checked;
+                        _deliveryRepo.UpdateDriver(edited);
                         MessageBox.Show(this, "تم تحديث بيانات السائق بنجاح", "تم", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     else
@@ -349,13 +351,14 @@ namespace FastFoodSystem.UI.Forms
             try
             {
                 // Flips the flag on the cached object and saves it. The reload then redraws the
-                // row text and its green or red tint.
+                // row text and its green or red tint; a failed save flips the flag back.
                 driver.IsAvailable = !driver.IsAvailable;
                 _deliveryRepo.UpdateDriver(driver);
                 LoadDrivers();
             }
             catch (Exception ex)
             {
+                driver.IsAvailable = !driver.IsAvailable;
                 MessageBox.Show(this, "خطأ: " + ex.Message, "خطأ", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }

@@ -349,7 +349,10 @@ namespace FastFoodSystem.UI.Forms
                 }
                 _cmbCustomerSearch.SelectedIndex = 0;
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, $"خطأ في تحميل العملاء: {ex.Message}", "خطأ", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         private void CmbCustomerSearch_SelectedIndexChanged(object sender, EventArgs e)
