@@ -50,6 +50,8 @@ namespace FastFoodSystem.Tests
                 var pos = Ui.Show(new PosForm(AuthenticationService.CurrentUser));
                 Ui.Click(Ui.Find<Button>(Ui.Get<FlowLayoutPanel>(pos, "pnlCategories"), "مشروبات ساخنة"));
                 Assert.Equal(tea.ProductId, Ui.Get<List<Product>>(pos, "_currentProducts").Single().ProductId);
+                // The products' area ends where the page bar below it starts.
+                Assert.Equal(Ui.Get<Panel>(pos, "pnlPagination").Top, Ui.Get<FlowLayoutPanel>(pos, "pnlProducts").Bottom);
             }
         }
 

@@ -36,7 +36,8 @@ namespace FastFoodSystem.Tests
             Ui.Login();
             using (var ui = new Ui())
             {
-                var form = Ui.Show(new InvoiceSettingsForm(null));
+                var given = new FastFoodSystem.UI.Helpers.InvoiceSettings { CompanyName = "مطعم قائم" };
+                var form = Ui.Show(new InvoiceSettingsForm(given));
                 Ui.Get<TextBox>(form, "txtCompanyName").Text = "مطعم المعاينة";
                 Ui.Get<ComboBox>(form, "cboPaperSize").SelectedIndex = 0;
                 var inks = new int[2];
@@ -47,7 +48,8 @@ namespace FastFoodSystem.Tests
                     Ui.Click(Ui.Get<Button>(form, "btnTestPrint"));
                 }
                 Assert.IsType<PrintPreviewDialog>(ui.Dialogs.Last());
-                Assert.Equal("مطعم المعاينة", form.Settings.CompanyName);
+                Ui.Click(Ui.Get<Button>(form, "btnCancel"));
+                Assert.Equal("مطعم قائم", given.CompanyName); // the caller's settings, as they were
                 Assert.True(inks[1] > 1000, "the invoice is drawn");
                 Assert.True(inks[0] > inks[1] + 1000, "the barcode follows the setting");
             }

@@ -87,6 +87,10 @@ namespace FastFoodSystem.Tests
                 // Delete removes it, the last line first, then the only one.
                 Ui.Call(pos, "AddToCart", fries);
                 cart.CurrentCell = cart.Rows[1].Cells[0];
+                // Typed in the discount box, they edit the discount and leave the line alone.
+                var discount = Ui.Get<NumericUpDown>(pos, "numDiscount").Controls.OfType<TextBox>().Single();
+                foreach (var key in new[] { Keys.Back, Keys.Add, Keys.Delete }) Ui.Key(discount, key);
+                Assert.Equal(new[] { 1, 1 }, Ui.Get<List<SaleItem>>(pos, "_cartItems").Select(i => i.Quantity));
                 Ui.Key(cart, Keys.Add);
                 Assert.Equal(new[] { 1, 2 }, Ui.Get<List<SaleItem>>(pos, "_cartItems").Select(i => i.Quantity));
                 Ui.Key(cart, Keys.Delete);

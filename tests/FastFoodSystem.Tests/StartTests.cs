@@ -107,8 +107,9 @@ namespace FastFoodSystem.Tests
                     {
                         foreach (var b in Sidebar(m))
                         {
+                            var before = Ui.Get<Panel>(m, "pnlContent").Controls[0];
                             Ui.Click(b);
-                            screens.Add(b.Name + ":" + Screen(m));
+                            screens.Add(b.Name + ":" + Screen(m) + (before.IsDisposed ? "" : " kept"));
                         }
                     });
                     Assert.Equal(new[] { typeof(SplashForm), typeof(SetupForm), typeof(ActivationForm), typeof(LoginForm) }, ui.Dialogs.Select(d => d.GetType()));
@@ -132,6 +133,46 @@ namespace FastFoodSystem.Tests
             using (var ui = new Ui())
                 Start(ui, f => LogIn(f, manager, "pw"), m => shown = string.Join(" ", Sidebar(m).Select(b => b.Name).OrderBy(n => n, StringComparer.Ordinal)));
             Assert.Equal("btnCategories btnCustomers btnDashboard btnExpenses btnPOS btnProducts btnPurchases btnReports btnStock btnSuppliers", shown);
+        }
+
+        [Fact]
+        public void UserWithoutDashboardPosAndUsersStartsOnNoScreen()
+        {
+            new PermissionRepository().SavePermissions("Storekeeper", new List<string> { "ViewStock" });
+            FastFoodSystem.BLL.PermissionManager.LoadPermissions();
+            string keeper = NewUser("Storekeeper"), shown = null;
+            using (var ui = new Ui())
+                Start(ui, f => LogIn(f, keeper, "pw"), m => shown = string.Join(" ", Sidebar(m).Select(b => b.Name)) + ":" + Ui.Get<Panel>(m, "pnlContent").Controls.Count);
+            Assert.Equal("btnStock:0", shown);
+        }
+
+        [Fact]
+        public void ClientSetUpWithTheServersPasswordConnects()
+        {
+            string saved = DatabaseHelper.ConnectionString, config = null;
+            var password = new Dictionary<string, object> { ["@p"] = "server-pw" };
+            DatabaseHelper.ExecuteNonQuery("SET PASSWORD FOR root@localhost = PASSWORD(@p)", password);
+            DatabaseHelper.SetConnectionStringDirect(null); // no db_config.txt: the setup screen opens
+            try
+            {
+                using (var ui = new Ui())
+                    config = Start(ui, f =>
+                    {
+                        if (f is LoginForm) return false;
+                        Ui.Get<RadioButton>(f, "rbClient").Checked = true;
+                        Ui.Get<TextBox>(f, "txtServerIP").Text = "localhost";
+                        Ui.Get<TextBox>(f, "txtClientPassword").Text = "server-pw";
+                        return Then(f, () => Ui.Click(Ui.Get<Button>(f, "btnSave")));
+                    });
+            }
+            finally
+            {
+                DatabaseHelper.SetConnectionStringDirect(saved.Replace($"Pwd={TestDatabase.Password};", "Pwd=server-pw;"));
+                password["@p"] = TestDatabase.Password;
+                DatabaseHelper.ExecuteNonQuery("SET PASSWORD FOR root@localhost = PASSWORD(@p)", password);
+                DatabaseHelper.SetConnectionStringDirect(saved);
+            }
+            Assert.Equal("Server=localhost;Port=3306;Database=fastfood_db;Uid=root;Pwd=server-pw;Charset=utf8mb4;", config);
         }
 
         [Fact]

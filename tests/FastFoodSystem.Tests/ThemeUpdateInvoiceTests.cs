@@ -30,6 +30,7 @@ namespace FastFoodSystem.Tests
             using (var ui = new Ui())
             {
                 var settings = Ui.Show(new SettingsForm());
+                var suppliers = Ui.Show(new SupplierForm()); // its grid sits in the wrapper styling put it in
                 ui.OnDialog = f =>
                 {
                     Ui.Click(Ui.Get<FlowLayoutPanel>(f, "flpThemes").Controls.Cast<Control>().Single(c => (AppTheme)c.Tag == AppTheme.Dark));
@@ -39,6 +40,7 @@ namespace FastFoodSystem.Tests
                 Ui.Click(Ui.Get<Button>(settings, "btnThemeSelector"));
                 Assert.IsType<ThemeSelectorForm>(ui.Dialogs.Single());
                 Assert.Equal(StyleHelper.GetThemeColors(AppTheme.Dark).Background, settings.BackColor);
+                Assert.Equal(StyleHelper.GetThemeColors(AppTheme.Dark).Background, Ui.Get<DataGridView>(suppliers, "dgvSuppliers").BackgroundColor);
             }
             // The next start: a fresh default theme in memory, then the saved settings.
             typeof(StyleHelper).GetProperty("CurrentTheme").SetValue(null, AppTheme.Default);

@@ -2,9 +2,9 @@
  * Lets staff edit an InvoiceSettings object through a two-tab modal dialog and preview a sample
  * receipt with it. The constructor takes the caller's settings or the defaults and builds every
  * control. LoadSettings then copies the object's values into the controls. SaveSettings copies the
- * control values back into that same object. Both the Save button and the test-print button call
- * SaveSettings, so edits reach the object before the dialog returns. Callers read the result from
- * Settings when the dialog ends with DialogResult.OK.
+ * control values into a given object: the Save button into that same object, the test-print button
+ * into a new one for the preview, so Cancel leaves the object as it was. Callers read the result
+ * from Settings when the dialog ends with DialogResult.OK.
  */
 using System;
 using System.Drawing;
@@ -17,8 +17,7 @@ namespace FastFoodSystem.UI.Forms
     {
         /// <summary>
         /// The one settings object the dialog reads and writes. When the caller passes one in,
-        /// SaveSettings changes that same instance, so a test print followed by Cancel still leaves
-        /// the edits in it.
+        /// Save changes that same instance; a test print does not.
         /// </summary>
         private InvoiceSettings _settings;
 
@@ -316,25 +315,25 @@ namespace FastFoodSystem.UI.Forms
         }
 
         /// <summary>
-        /// Writes straight into _settings and does no validation of its own. Only BtnSave_Click
-        /// checks the company name first, so the test-print path can store an empty name.
+        /// Writes straight into settings and does no validation of its own. Only BtnSave_Click
+        /// checks the company name first, so the test-print preview can have an empty name.
         /// </summary>
-        private void SaveSettings()
+        private void SaveSettings(InvoiceSettings settings)
         {
             // حفظ بيانات الشركة
-            _settings.CompanyName = txtCompanyName.Text;
-            _settings.CompanyNameEn = txtCompanyNameEn.Text;
-            _settings.Address = txtAddress.Text;
-            _settings.Phone = txtPhone.Text;
-            _settings.Email = txtEmail.Text;
-            _settings.TaxNumber = txtTaxNumber.Text;
-            _settings.Footer = txtFooter.Text;
+            settings.CompanyName = txtCompanyName.Text;
+            settings.CompanyNameEn = txtCompanyNameEn.Text;
+            settings.Address = txtAddress.Text;
+            settings.Phone = txtPhone.Text;
+            settings.Email = txtEmail.Text;
+            settings.TaxNumber = txtTaxNumber.Text;
+            settings.Footer = txtFooter.Text;
 
             // حفظ إعدادات الطباعة
-            _settings.PaperSize = (InvoiceSize)cboPaperSize.SelectedIndex;
-            _settings.ShowLogo = chkShowLogo.Checked;
-            _settings.ShowBarcode = chkShowBarcode.Checked;
-            _settings.ShowTaxDetails = chkShowTaxDetails.Checked;
+            settings.PaperSize = (InvoiceSize)cboPaperSize.SelectedIndex;
+            settings.ShowLogo = chkShowLogo.Checked;
+            settings.ShowBarcode = chkShowBarcode.Checked;
+            settings.ShowTaxDetails = chkShowTaxDetails.Checked;
         }
 
         private void BtnSave_Click(object sender, EventArgs e)
@@ -347,7 +346,7 @@ namespace FastFoodSystem.UI.Forms
                 return;
             }
 
-            SaveSettings();
+            SaveSettings(_settings);
             // DialogResult is set before Close so the caller sees OK and knows Settings holds the
             // saved values.
             DialogResult = DialogResult.OK;
@@ -356,9 +355,10 @@ namespace FastFoodSystem.UI.Forms
 
         private void BtnTestPrint_Click(object sender, EventArgs e)
         {
-            // Saves first so the preview uses the values currently on screen rather than the ones
-            // loaded when the dialog opened.
-            SaveSettings();
+            // The preview uses the values currently on screen rather than the ones loaded when the
+            // dialog opened, in its own object, so Cancel still discards them.
+            var preview = new InvoiceSettings();
+            SaveSettings(preview);
 
             // إنشاء فاتورة تجريبية
             var testSale = new Models.Sale
@@ -379,7 +379,7 @@ namespace FastFoodSystem.UI.Forms
             };
 
             // استخدام قيم افتراضية لاسم المستخدم والعميل في المعاينة
-            var printer = new InvoicePrinter(testSale, testItems, _settings, "مستخدم تجريبي", "عميل تجريبي");
+            var printer = new InvoicePrinter(testSale, testItems, preview, "مستخدم تجريبي", "عميل تجريبي");
             // The sample sale and items are built only for this call and are not kept by this form
             // afterwards.
             printer.ShowPrintPreview();

@@ -9,6 +9,7 @@
  */
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using FastFoodSystem.BLL;
 using FastFoodSystem.DAL.Repositories;
@@ -79,8 +80,10 @@ namespace FastFoodSystem.UI.Forms
                     try
                     {
                         using (var fs = new System.IO.FileStream(logoPath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite))
+                        using (var logo = new Bitmap(fs))
                         {
-                            picAppLogo.Image = new Bitmap(fs);
+                            // A copy, since a Bitmap read from a stream needs it open while drawn.
+                            picAppLogo.Image = new Bitmap(logo);
                         }
                     }
                     catch { picAppLogo.ImageLocation = logoPath; }
@@ -154,7 +157,7 @@ namespace FastFoodSystem.UI.Forms
 
             // The start page is chosen in priority order: dashboard, then POS, then users.
             // Example: a user with only ViewPOS and ViewUsers gets PosForm. With none of the
-            // three, DashboardForm still loads even though its button is hidden.
+            // three, no screen loads until a sidebar button is clicked.
             if (isDashPermitted)
             {
                 LoadForm(new DashboardForm());
@@ -166,10 +169,6 @@ namespace FastFoodSystem.UI.Forms
             else if (isUsersPermitted)
             {
                 LoadForm(new UserForm());
-            }
-            else
-            {
-                LoadForm(new DashboardForm());
             }
         }
 
@@ -365,6 +364,8 @@ namespace FastFoodSystem.UI.Forms
 
         private void LoadForm(Form form)
         {
+            // The previous screen is released; every click builds its screen anew.
+            foreach (Control previous in pnlContent.Controls.Cast<Control>().ToList()) previous.Dispose();
             pnlContent.Controls.Clear();
             // A Form must stop being top-level before WinForms lets it be added to another
             // control's Controls collection.

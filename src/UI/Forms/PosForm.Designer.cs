@@ -90,8 +90,8 @@ namespace FastFoodSystem.UI.Forms
             // 
             // pnlCenter
             // 
-            pnlCenter.Controls.Add(pnlPagination);
             pnlCenter.Controls.Add(pnlProducts);
+            pnlCenter.Controls.Add(pnlPagination);
             pnlCenter.Dock = System.Windows.Forms.DockStyle.Fill;
             pnlCenter.Location = new System.Drawing.Point(175, 50);
             pnlCenter.Name = "pnlCenter";

@@ -660,7 +660,7 @@ namespace FastFoodSystem.UI.Forms
                 logoPath = settingsRepo.GetLogoPath();
                 footerNote = settingsRepo.GetSetting("ReceiptFooterNote");
 
-                PrintDocument pd = new PrintDocument();
+                using PrintDocument pd = new PrintDocument();
                 // The page is 300 hundredths of an inch wide and 2000 long, so the whole receipt
                 // fits on one page and PrintPage runs once without setting HasMorePages.
                 pd.DefaultPageSettings.PaperSize = new PaperSize("Receipt", 300, 2000);
@@ -676,18 +676,18 @@ namespace FastFoodSystem.UI.Forms
                     float marginLeft = 5;
                     float marginRight = width - 5;
 
-                    System.Drawing.Font fontTitle = new System.Drawing.Font("Arial", 12, System.Drawing.FontStyle.Bold);
-                    System.Drawing.Font fontNormal = new System.Drawing.Font("Arial", 9);
-                    System.Drawing.Font fontBold = new System.Drawing.Font("Arial", 9, System.Drawing.FontStyle.Bold);
-                    System.Drawing.Font fontSmall = new System.Drawing.Font("Arial", 8);
-                    System.Drawing.Font fontTotal = new System.Drawing.Font("Arial", 10, System.Drawing.FontStyle.Bold);
+                    using System.Drawing.Font fontTitle = new System.Drawing.Font("Arial", 12, System.Drawing.FontStyle.Bold);
+                    using System.Drawing.Font fontNormal = new System.Drawing.Font("Arial", 9);
+                    using System.Drawing.Font fontBold = new System.Drawing.Font("Arial", 9, System.Drawing.FontStyle.Bold);
+                    using System.Drawing.Font fontSmall = new System.Drawing.Font("Arial", 8);
+                    using System.Drawing.Font fontTotal = new System.Drawing.Font("Arial", 10, System.Drawing.FontStyle.Bold);
 
-                    System.Drawing.StringFormat alignCenter = new System.Drawing.StringFormat { Alignment = System.Drawing.StringAlignment.Center };
-                    System.Drawing.StringFormat alignRight = new System.Drawing.StringFormat { Alignment = System.Drawing.StringAlignment.Far };
-                    System.Drawing.StringFormat alignLeft = new System.Drawing.StringFormat { Alignment = System.Drawing.StringAlignment.Near };
+                    using System.Drawing.StringFormat alignCenter = new System.Drawing.StringFormat { Alignment = System.Drawing.StringAlignment.Center };
+                    using System.Drawing.StringFormat alignRight = new System.Drawing.StringFormat { Alignment = System.Drawing.StringAlignment.Far };
+                    using System.Drawing.StringFormat alignLeft = new System.Drawing.StringFormat { Alignment = System.Drawing.StringAlignment.Near };
 
                     System.Drawing.Brush brush = System.Drawing.Brushes.Black;
-                    System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black, 1);
+                    using System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black, 1);
 
                     // 0. Logo
                     if (!string.IsNullOrEmpty(logoPath) && File.Exists(logoPath))
@@ -958,9 +958,10 @@ namespace FastFoodSystem.UI.Forms
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
             // This runs before the focused control handles a key. While a cart row is selected,
-            // these keys edit that line from anywhere on the form, and returning true keeps the
-            // key from reaching the control.
-            if (dgvCart.SelectedRows.Count > 0)
+            // these keys edit that line from anywhere on the form but a box being typed in (the
+            // discount or the customer), and returning true keeps the key from reaching the control.
+            var target = FromChildHandle(msg.HWnd);
+            if (dgvCart.SelectedRows.Count > 0 && !(target is TextBoxBase || target is ComboBox))
             {
                 var item = dgvCart.SelectedRows[0].DataBoundItem as SaleItem;
                 if (item != null)

@@ -2,9 +2,9 @@
  * Guides a first run through two paths chosen by the radio buttons, with only the matching panel
  * visible. On the server path, one button installs and starts a MySQL service with elevation, and
  * another runs a SQL script against localhost using the port and password typed in the panel.
- * Saving reads those same fields, or the client address, builds a connection string, tests it
- * through DatabaseHelper and writes it to disk only if the test passes. So saving as server
- * succeeds only after the service is running and the database exists.
+ * Saving reads those same fields, or the client address and password, builds a connection
+ * string, tests it through DatabaseHelper and writes it to disk only if the test passes. So saving
+ * as server succeeds only after the service is running and the database exists.
  */
 using System;
 using System.Drawing;
@@ -35,6 +35,8 @@ namespace FastFoodSystem.UI.Forms
         private Button btnInstallService;
         private Label lblServerIP;
         private TextBox txtServerIP;
+        private Label lblClientPassword;
+        private TextBox txtClientPassword;
         private Button btnSave;
         private Button btnClose;
         private Button btnCreateDb;
@@ -81,7 +83,7 @@ namespace FastFoodSystem.UI.Forms
                 // up; the error message shows only the first path.
                 if (!File.Exists(mysqldPath))
                 {
-                    string wrongPath = Path.Combine(Directory.GetParent(currentDir).FullName, "mysql", "bin", "mysqld.exe");
+                    string wrongPath = Path.Combine(Directory.GetParent(currentDir.TrimEnd(Path.DirectorySeparatorChar)).FullName, "mysql", "bin", "mysqld.exe");
                     if (File.Exists(wrongPath))
                     {
                         mysqldPath = wrongPath;
@@ -111,10 +113,11 @@ namespace FastFoodSystem.UI.Forms
                 // Verb "runas" takes effect only with shell execution, so this must stay true.
                 startInfo.UseShellExecute = true;
                 
-                var process = System.Diagnostics.Process.Start(startInfo);
+                using var process = System.Diagnostics.Process.Start(startInfo);
                 // Waits so the service is registered before it is started; declining the elevation
-                // prompt makes Process.Start throw, and the catch reports it.
+                // prompt makes Process.Start throw, and the catch reports it, as it does a failed exit.
                 process?.WaitForExit();
+                if (process != null && process.ExitCode != 0) throw new Exception("mysqld --install: exit code " + process.ExitCode);
                 
                 // Now start the service
                 var startInfo2 = new System.Diagnostics.ProcessStartInfo();
@@ -122,10 +125,11 @@ namespace FastFoodSystem.UI.Forms
                 startInfo2.Arguments = "start MySQL_FastFood";
                 startInfo2.Verb = "runas";
                 startInfo2.UseShellExecute = true;
-                var process2 = System.Diagnostics.Process.Start(startInfo2);
+                using var process2 = System.Diagnostics.Process.Start(startInfo2);
                 process2?.WaitForExit();
+                if (process2 != null && process2.ExitCode != 0) throw new Exception("net start: exit code " + process2.ExitCode);
 
-                // Neither exit code is read, so this appears whenever both launches return.
+                // This appears only when both commands exit with code 0.
                 MessageBox.Show("تم تثبيت وتشغيل خدمة قاعدة البيانات بنجاح!", "نجاح", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             catch (Exception ex)
@@ -185,6 +189,9 @@ namespace FastFoodSystem.UI.Forms
         private void btnSave_Click(object sender, EventArgs e)
         {
             string cs = "";
+            // The password goes in quoted where it holds a quote, a semicolon or the like, so it
+            // stays one value; an ordinary password is written as typed.
+            var pwd = new System.Text.StringBuilder();
             if (rbServer.Checked)
             {
                 string port = txtDbPort.Text.Trim();
@@ -192,7 +199,8 @@ namespace FastFoodSystem.UI.Forms
                 // Port 3307 and password abc give
                 // "Server=localhost;Port=3307;Database=fastfood_db;Uid=root;Pwd=abc;Charset=utf8mb4;";
                 // the port text is not checked for being numeric.
-                cs = $"Server=localhost;Port={port};Database=fastfood_db;Uid=root;Pwd={password};Charset=utf8mb4;";
+                System.Data.Common.DbConnectionStringBuilder.AppendKeyValuePair(pwd, "Pwd", password);
+                cs = $"Server=localhost;Port={port};Database=fastfood_db;Uid=root;{pwd};Charset=utf8mb4;";
             }
             else
             {
@@ -202,9 +210,10 @@ namespace FastFoodSystem.UI.Forms
                     MessageBox.Show("يرجى إدخال عنوان السيرفر", "تنبيه", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return;
                 }
-                // Client mode always uses port 3306, root and an empty password, whatever the
-                // server panel holds.
-                cs = $"Server={serverIp};Port=3306;Database=fastfood_db;Uid=root;Pwd=;Charset=utf8mb4;";
+                // Client mode always uses port 3306 and root, with the server's password typed in
+                // the client panel, whatever the server panel holds.
+                System.Data.Common.DbConnectionStringBuilder.AppendKeyValuePair(pwd, "Pwd", txtClientPassword.Text.Trim());
+                cs = $"Server={serverIp};Port=3306;Database=fastfood_db;Uid=root;{pwd};Charset=utf8mb4;";
             }
 
             try
@@ -267,6 +276,8 @@ namespace FastFoodSystem.UI.Forms
             pnlClient = new Panel();
             txtServerIP = new TextBox();
             lblServerIP = new Label();
+            txtClientPassword = new TextBox();
+            lblClientPassword = new Label();
             btnSave = new Button();
             btnClose = new Button();
             pnlServer.SuspendLayout();
@@ -393,6 +404,8 @@ namespace FastFoodSystem.UI.Forms
             pnlClient.BorderStyle = BorderStyle.FixedSingle;
             pnlClient.Controls.Add(txtServerIP);
             pnlClient.Controls.Add(lblServerIP);
+            pnlClient.Controls.Add(txtClientPassword);
+            pnlClient.Controls.Add(lblClientPassword);
             pnlClient.Location = new Point(50, 110);
             pnlClient.Name = "pnlClient";
             pnlClient.Size = new Size(400, 150);
@@ -414,6 +427,23 @@ namespace FastFoodSystem.UI.Forms
             lblServerIP.Size = new Size(117, 15);
             lblServerIP.TabIndex = 0;
             lblServerIP.Text = "عنوان السيرفر (IP/Host):";
+            //
+            // txtClientPassword
+            //
+            txtClientPassword.Location = new Point(20, 80);
+            txtClientPassword.Name = "txtClientPassword";
+            txtClientPassword.PasswordChar = '*';
+            txtClientPassword.Size = new Size(200, 23);
+            txtClientPassword.TabIndex = 2;
+            //
+            // lblClientPassword
+            //
+            lblClientPassword.AutoSize = true;
+            lblClientPassword.Location = new Point(240, 83);
+            lblClientPassword.Name = "lblClientPassword";
+            lblClientPassword.Size = new Size(65, 15);
+            lblClientPassword.TabIndex = 3;
+            lblClientPassword.Text = "كلمة المرور:";
             //
             // btnSave
             //

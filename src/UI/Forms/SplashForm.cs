@@ -98,6 +98,7 @@ namespace FastFoodSystem.UI.Forms
             this.timer.Interval = 60;
             this.timer.Tick += (sender, e) => Timer_Tick(sender, e);
             this.timer.Start();
+            this.FormClosed += (sender, e) => this.timer.Dispose();
         }
 
         private void Timer_Tick(object? sender, EventArgs e)

@@ -402,10 +402,11 @@ namespace FastFoodSystem.UI.Helpers
             System.Collections.Generic.List<DataGridView> gridsToWrap = new System.Collections.Generic.List<DataGridView>();
             // Grids are only collected here and moved afterwards, because reparenting a control
             // inside this loop would change form.Controls while it is being enumerated. Only
-            // direct children of the form are checked, and only those docked to Fill.
+            // direct children of the form docked to Fill are checked, and grids a wrapper already
+            // holds, which are styled again.
             foreach (Control control in form.Controls)
             {
-                if (control is DataGridView gridView && gridView.Dock == DockStyle.Fill)
+                if ((control.Name == "pnlGridWrapper" ? control.Controls[0] : control) is DataGridView gridView && gridView.Dock == DockStyle.Fill)
                 {
                     if (gridView.Parent != null && gridView.Parent.Name == "pnlGridWrapper")
                     {
@@ -593,7 +594,7 @@ namespace FastFoodSystem.UI.Helpers
             foreach (Form form in Application.OpenForms)
             {
                 // Grids that were already wrapped now sit inside their wrapper panel rather than
-                // on the form, so this pass does not wrap them a second time.
+                // on the form, so this pass restyles them without wrapping them a second time.
                 ApplyFormStyle(form);
                 form.Invalidate(true);
                 form.Refresh();
