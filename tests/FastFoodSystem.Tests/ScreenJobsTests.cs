@@ -129,6 +129,76 @@ namespace FastFoodSystem.Tests
             }
         }
 
+        /// <summary>The colours that a chart's Paint draws below its title, on the chart's tab.</summary>
+        static HashSet<int> ChartColors(AdvancedReportsForm form, string panel)
+        {
+            var p = Ui.Get<Panel>(form, panel);
+            var tabs = Ui.Get<TabControl>(form, "_tabControl");
+            tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(t => t.Contains(p));
+            Application.DoEvents();
+            var colors = new HashSet<int>();
+            using (var bmp = new System.Drawing.Bitmap(p.Width, p.Height))
+            {
+                p.DrawToBitmap(bmp, new System.Drawing.Rectangle(0, 0, p.Width, p.Height));
+                for (int x = 0; x < bmp.Width; x += 2)
+                    for (int y = 50; y < bmp.Height; y += 2) colors.Add(bmp.GetPixel(x, y).ToArgb());
+            }
+            return colors;
+        }
+
+        static readonly string[] Charts = { "_pnlSalesChart", "_pnlCategoryChart", "_pnlHourlyChart" };
+
+        [Fact]
+        public void AdvancedReportsChartsDrawOnlyTheRangesSalesEvenWhenTheyTotalZero()
+        {
+            Ui.Login();
+            var gift = DataLayerTests.NewProduct("AR-0", price: 0m);
+            foreach (int hour in new[] { 13, 14 })
+            {
+                new SaleRepository().CreateSale(new Sale { UserId = 1, TotalAmount = 0m, Discount = 0m, FinalAmount = 0m, PaymentMethod = "Cash", Notes = "" },
+                    new List<SaleItem> { new SaleItem { ProductId = gift.ProductId, Quantity = 1, UnitPrice = 0m, Subtotal = 0m } });
+                DatabaseHelper.ExecuteNonQuery($"UPDATE sales SET sale_date = '2001-01-02 {hour}:00' ORDER BY sale_id DESC LIMIT 1");
+            }
+            using (var ui = new Ui())
+            {
+                var form = Ui.Show(new AdvancedReportsForm());
+                int surface = StyleHelper.Colors.Surface.ToArgb();
+                // 1 January 2001 has no sales: each chart is its title alone, with no figures made up.
+                Ui.Get<DateTimePicker>(form, "_dtpFrom").Value = Ui.Get<DateTimePicker>(form, "_dtpTo").Value = new DateTime(2001, 1, 1);
+                Ui.Click(Ui.Find<Button>(form, "🔄 تحديث"));
+                foreach (var chart in Charts) Assert.Equal(new[] { surface }, ChartColors(form, chart));
+                // 2 January 2001 has two sales of a free gift: the day's bar and the hours' points lie at zero,
+                // and the categories' pie has no share to draw.
+                Ui.Get<DateTimePicker>(form, "_dtpFrom").Value = Ui.Get<DateTimePicker>(form, "_dtpTo").Value = new DateTime(2001, 1, 2);
+                Ui.Click(Ui.Find<Button>(form, "🔄 تحديث"));
+                Assert.False(form.IsDisposed); // a Paint that throws takes the program's windows down
+                Assert.NotEqual(new[] { surface }, ChartColors(form, "_pnlSalesChart"));
+                Assert.Equal(new[] { surface }, ChartColors(form, "_pnlCategoryChart"));
+                Assert.NotEqual(new[] { surface }, ChartColors(form, "_pnlHourlyChart"));
+                Assert.Empty(ui.Messages);
+            }
+        }
+
+        [Fact]
+        public void AdvancedReportsChartsShowWhyTheirSalesCannotBeRead()
+        {
+            Ui.Login();
+            string saved = DatabaseHelper.ConnectionString;
+            using (var ui = new Ui())
+            {
+                var form = Ui.Show(new AdvancedReportsForm());
+                try
+                {
+                    DatabaseHelper.SetConnectionStringDirect(saved.Replace("fastfood_db", "no_such_db"));
+                    Ui.Click(Ui.Find<Button>(form, "🔄 تحديث"));
+                    foreach (var chart in Charts) Assert.Equal(new[] { StyleHelper.Colors.Surface.ToArgb() }, ChartColors(form, chart));
+                }
+                finally { DatabaseHelper.SetConnectionStringDirect(saved); }
+                foreach (var what in new[] { "ملخص المبيعات", "المبيعات اليومية", "مبيعات الفئات", "مبيعات الساعات" })
+                    Assert.Contains(ui.Messages, m => m.StartsWith("خطأ في تحميل " + what + ": ") && m.Contains("no_such_db"));
+            }
+        }
+
         [Fact]
         public void ReportIsExportedToExcelPdfAndCsv()
         {

@@ -3,8 +3,8 @@
  * query. The constructor creates the header and four tabs, and both OnLoad and the refresh button
  * call RefreshAllReports. That method invalidates the three chart panels and rebinds the product
  * grid. Each panel's Paint handler fetches its series from ReportingRepository for the picked
- * range, uses fixed rows if the list comes back empty, and passes the series to a shared bar, pie
- * or curve routine. The pickers are the only state the queries share, so any repaint shows the
+ * range, draws only its title if the list comes back empty, and passes the series to a shared bar,
+ * pie or curve routine. The pickers are the only state the queries share, so any repaint shows the
  * current range, not only a refresh.
  */
 using System.Globalization;
@@ -38,6 +38,11 @@ public class AdvancedReportsForm : Form
     private DataGridView _dgvTopProducts = null!;
     private DateTimePicker _dtpFrom = null!;
     private DateTimePicker _dtpTo = null!;
+    /// <summary>
+    /// The chart errors shown since the last refresh. A chart's Paint shows each one only once,
+    /// because closing the message repaints the chart, which would query and fail again.
+    /// </summary>
+    private readonly HashSet<string> _shownErrors = new HashSet<string>();
     /// <summary>
     /// The designer container is created in InitializeComponent and disposed in Dispose.
     /// </summary>
@@ -255,12 +260,12 @@ public class AdvancedReportsForm : Form
             path.CloseFigure();
             // Setting Region clips both drawing and mouse hits to the rounded shape, so the square
             // corners disappear.
+            card.Region?.Dispose();
             card.Region = new System.Drawing.Region(path);
 
             // Color indicator
-            e.Graphics.FillRectangle(
-                new System.Drawing.SolidBrush(color),
-                0, 0, 5, card.Height);
+            using var brush = new System.Drawing.SolidBrush(color);
+            e.Graphics.FillRectangle(brush, 0, 0, 5, card.Height);
         };
 
         var lblTitle = new Label
@@ -450,6 +455,8 @@ public class AdvancedReportsForm : Form
         if (data.Count == 0) return;
 
         decimal maxValue = data.Max(d => d.Value);
+        // Days that all total zero keep every bar at zero height instead of dividing by zero.
+        if (maxValue == 0) maxValue = 1;
         // Integer division gives the slot width per bar. For example, a width of 920 with 7 bars
         // gives (920-60)/7 = 122, and each bar is drawn 10 pixels narrower (112) to leave a gap.
         int barWidth = (width - 60) / data.Count;
@@ -470,9 +477,10 @@ public class AdvancedReportsForm : Form
             int barX = x + 30 + i * barWidth;
             int barY = y + height - 40 - barHeight;
 
-            // Draw bar with gradient
+            // Draw bar with gradient; the gradient needs a rectangle at least one pixel high and wide,
+            // also for a zero-high bar.
             using (var brush = new System.Drawing.Drawing2D.LinearGradientBrush(
-                new System.Drawing.Rectangle(barX, barY, barWidth - 10, barHeight),
+                new System.Drawing.Rectangle(barX, barY, Math.Max(barWidth - 10, 1), Math.Max(barHeight, 1)),
                 colors[i % colors.Length],
                 System.Drawing.Color.FromArgb(200, colors[i % colors.Length]),
                 90f))
@@ -533,12 +541,14 @@ public class AdvancedReportsForm : Form
         if (data.Count == 0) return;
 
         decimal total = data.Sum(d => d.Value);
+        // Categories that all total zero have no shares to draw.
+        if (total == 0) return;
         float startAngle = 0;
 
         for (int i = 0; i < data.Count; i++)
         {
-            // The sample rows total 21700, so the first slice of 8500 sweeps 8500/21700*360 ≈
-            // 141.0 degrees.
+            // With rows totalling 21700, a first slice of 8500 sweeps 8500/21700*360 ≈ 141.0
+            // degrees.
             float sweepAngle = (float)(data[i].Value / total * 360);
 
             // Draw slice
@@ -588,6 +598,8 @@ public class AdvancedReportsForm : Form
         if (data.Count < 2) return;
 
         decimal maxValue = data.Max(d => d.Value);
+        // Hours that all total zero keep every point on the x-axis instead of dividing by zero.
+        if (maxValue == 0) maxValue = 1;
         var points = new Point[data.Count];
 
         // Fewer than two points was rejected above because the spacing divides by Count-1; for
@@ -661,22 +673,10 @@ public class AdvancedReportsForm : Form
                 result.Add((day.Date.ToString("MM/dd"), day.TotalSales));
             }
         }
-        catch
+        catch (Exception ex)
         {
-        }
-
-        // An empty result, from no rows or from an exception swallowed above, is replaced by seven
-        // fixed day rows, so the chart is never blank.
-        if (result.Count == 0)
-        {
-            // Sample data for demo
-            result.Add(("الأحد", 1500));
-            result.Add(("الإثنين", 2300));
-            result.Add(("الثلاثاء", 1800));
-            result.Add(("الأربعاء", 3200));
-            result.Add(("الخميس", 2800));
-            result.Add(("الجمعة", 4100));
-            result.Add(("السبت", 3600));
+            var message = "خطأ في تحميل المبيعات اليومية: " + ex.Message;
+            if (_shownErrors.Add(message)) MessageBox.Show(message, "خطأ", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         return result;
@@ -709,18 +709,10 @@ public class AdvancedReportsForm : Form
                 colorIndex++;
             }
         }
-        catch
+        catch (Exception ex)
         {
-        }
-
-        if (result.Count == 0)
-        {
-            // Sample data
-            result.Add(("برجر", 8500, colors[0]));
-            result.Add(("بيتزا", 6200, colors[1]));
-            result.Add(("مشروبات", 3400, colors[2]));
-            result.Add(("حلويات", 2100, colors[3]));
-            result.Add(("أخرى", 1500, colors[4]));
+            var message = "خطأ في تحميل مبيعات الفئات: " + ex.Message;
+            if (_shownErrors.Add(message)) MessageBox.Show(message, "خطأ", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         return result;
@@ -739,20 +731,10 @@ public class AdvancedReportsForm : Form
                 result.Add(($"{hour.Hour:00}:00", hour.TotalSales));
             }
         }
-        catch
+        catch (Exception ex)
         {
-        }
-
-        if (result.Count == 0)
-        {
-            // Sample data
-            for (int hour = 10; hour <= 22; hour++)
-            {
-                // The formula adds a rising trend to a 3-hour ripple: hour 10 gives 500+0+1*200 =
-                // 700, hour 12 gives 500+300+0 = 800, and hour 22 gives 500+1800+1*200 = 2500.
-                var value = 500 + (hour - 10) * 150 + (hour % 3) * 200;
-                result.Add(($"{hour:00}:00", value));
-            }
+            var message = "خطأ في تحميل مبيعات الساعات: " + ex.Message;
+            if (_shownErrors.Add(message)) MessageBox.Show(message, "خطأ", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         return result;
@@ -765,6 +747,7 @@ public class AdvancedReportsForm : Form
     /// </summary>
     private void RefreshAllReports()
     {
+        _shownErrors.Clear();
         _pnlSalesChart?.Invalidate();
         _pnlCategoryChart?.Invalidate();
         _pnlHourlyChart?.Invalidate();
@@ -781,9 +764,9 @@ public class AdvancedReportsForm : Form
             var data = _reportingRepo.GetTopSellingProducts(_dtpFrom.Value, _dtpTo.Value, 20);
             _dgvTopProducts.DataSource = data;
         }
-        catch
+        catch (Exception ex)
         {
-            // Silent fail
+            MessageBox.Show("خطأ في تحميل المنتجات الأكثر مبيعاً: " + ex.Message, "خطأ", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 
@@ -813,9 +796,9 @@ public class AdvancedReportsForm : Form
             var summary = GetSummary();
             for (int i = 0; i < labels.Length; i++) labels[i].Text = summary[i].Value.ToString(summary[i].Format);
         }
-        catch
+        catch (Exception ex)
         {
-            // Silent fail
+            MessageBox.Show("خطأ في تحميل ملخص المبيعات: " + ex.Message, "خطأ", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 

@@ -86,7 +86,7 @@ namespace FastFoodSystem.UI.Forms
 
         /// <summary>
         /// Binding the list as DataSource makes SelectedValue the supplier's SupplierId. Any
-        /// exception is swallowed, which leaves the list empty, so SelectedValue stays null and
+        /// exception is shown and leaves the list empty, so SelectedValue stays null and
         /// LoadSupplierStatement returns without doing anything.
         /// </summary>
         private void LoadSuppliers()
@@ -98,11 +98,14 @@ namespace FastFoodSystem.UI.Forms
                 cmbSuppliers.DisplayMember = "Name";
                 cmbSuppliers.ValueMember = "SupplierId";
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show("خطأ في تحميل الموردين: " + ex.Message, "خطأ", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         /// <summary>
-        /// Mirrors LoadSuppliers for customers and has the same silent failure, after which
+        /// Mirrors LoadSuppliers for customers and shows its failure the same way, after which
         /// LoadCustomerStatement does nothing.
         /// </summary>
         private void LoadCustomers()
@@ -114,7 +117,10 @@ namespace FastFoodSystem.UI.Forms
                 cmbCustomers.DisplayMember = "Name";
                 cmbCustomers.ValueMember = "CustomerId";
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show("خطأ في تحميل العملاء: " + ex.Message, "خطأ", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         /// <summary>
