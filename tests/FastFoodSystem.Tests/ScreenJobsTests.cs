@@ -38,7 +38,9 @@ namespace FastFoodSystem.Tests
                 var form = Ui.Show(new TableManagementForm());
                 Ui.Call(form, "SelectTable", table);
                 ui.OnDialog = f => { Ui.Find<TextBox>(f).Text = "زبون الطاولة"; f.DialogResult = DialogResult.OK; return true; };
-                Ui.Click(Ui.Find<Button>(form, "فتح طلب جديد"));
+                var openOrder = Ui.Find<Button>(form, "فتح طلب جديد");
+                Ui.Click(openOrder);
+                Assert.True(openOrder.IsDisposed, "the side panel's old buttons are released");
                 foreach (var (product, quantity) in new[] { (burger, 2), (juice, 1) })
                 {
                     ui.OnDialog = f =>
@@ -55,7 +57,11 @@ namespace FastFoodSystem.Tests
                 Assert.Contains(burger.NameAr + " x2", ui.Messages.Last());
                 Assert.Contains(juice.NameAr + " x1", ui.Messages.Last());
 
+                // The reload after checkout releases the old cards and their menus.
+                var cards = Ui.Get<FlowLayoutPanel>(form, "_flowTables").Controls.Cast<Control>().ToList();
+                var menus = cards.Select(c => c.ContextMenuStrip).ToList();
                 Ui.Click(Ui.Find<Button>(form, "إتمام الدفع"));
+                Assert.All(cards.Concat(menus), c => Assert.True(c.IsDisposed));
             }
             var order = DatabaseHelper.ExecuteQuery("SELECT * FROM table_orders WHERE table_id = " + table.TableId).Rows[0];
             Assert.Equal("Closed", order["status"]);
@@ -235,6 +241,50 @@ namespace FastFoodSystem.Tests
             Ui.Get<RadioButton>(form, "_rbAll").Checked = true;
             Assert.True(listed());
             form.Dispose();
+        }
+
+        [Fact]
+        public void SeatedPartyKeepsItsTableAndOrderWhenSeatedAgainBookedAgainOrCancelled()
+        {
+            Ui.Login();
+            var repo = new TableRepository();
+            var table = NewTable("T-70");
+            repo.AddReservation(new TableReservation { TableId = table.TableId, CustomerName = "حجز مسكن", CustomerPhone = "0588", NumberOfGuests = 2, ReservationDate = DateTime.Today, ReservationTime = new TimeSpan(23, 0, 0), Notes = "" });
+            using (var ui = new Ui())
+            {
+                var form = Ui.Show(new ReservationManagementForm());
+                var grid = Ui.Get<DataGridView>(form, "_dgvReservations");
+                Action<string> press = text =>
+                {
+                    grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["CustomerName"].Value == "حجز مسكن").Selected = true;
+                    Ui.Click(Ui.Find<Button>(form, text));
+                };
+                Func<(TableStatus, int?, int)> state = () => (repo.GetTableById(table.TableId).Status, repo.GetTableById(table.TableId).CurrentOrderId,
+                    Convert.ToInt32(DatabaseHelper.ExecuteScalar("SELECT COUNT(*) FROM table_orders WHERE status = 'Active' AND table_id = " + table.TableId)));
+                press("تأكيد وتسكين الطاولة");
+                var seated = state();
+                Assert.Equal(TableStatus.Occupied, seated.Item1);
+
+                press("تأكيد وتسكين الطاولة");
+                Assert.Equal(seated, state());
+
+                // Another booking for tonight on the occupied table.
+                ui.OnDialog = f =>
+                {
+                    var tables = Ui.Get<ComboBox>(f, "_cmbTables");
+                    tables.SelectedItem = tables.Items.Cast<RestaurantTable>().Single(t => t.TableId == table.TableId);
+                    Ui.Get<TextBox>(f, "_txtCustomerName").Text = "حجز لاحق";
+                    Ui.Get<TextBox>(f, "_txtCustomerPhone").Text = "0589";
+                    Ui.Get<DateTimePicker>(f, "_dtpDate").Value = DateTime.Today;
+                    return Ui.Later(f, () => Ui.Click(Ui.Find<Button>(f, "تأكيد الحجز")));
+                };
+                Ui.Click(Ui.Find<Button>(form, "+ تسجيل حجز جديد"));
+                Assert.Equal(seated, state());
+
+                press("إلغاء الحجز وتحرير الطاولة");
+                Assert.Equal(seated, state());
+                Assert.Empty(repo.GetReservationsByTable(table.TableId).Where(r => r.CustomerName == "حجز مسكن"));
+            }
         }
 
         [Fact]

@@ -1763,6 +1763,8 @@ namespace FastFoodSystem.UI.Forms
             }
             catch (Exception ex)
             {
+                // The save failed, so the bound reward gets its stored flag back.
+                selected.IsActive = !selected.IsActive;
                 MessageBox.Show("خطأ: " + ex.Message, "خطأ", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }

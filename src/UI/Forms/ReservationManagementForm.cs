@@ -373,7 +373,7 @@ namespace FastFoodSystem.UI.Forms
         /// <summary>
         /// Seats the selected party after a Yes/No prompt. It confirms the reservation, opens an
         /// order with a zero total and the current time, then marks the table occupied under that
-        /// order.
+        /// order. A table already occupied, by this party or by others, keeps its open order.
         /// </summary>
         private void ConfirmAndSeatTable()
         {
@@ -388,6 +388,12 @@ namespace FastFoodSystem.UI.Forms
             {
                 try
                 {
+                    if (_tableRepo.GetTableById(res.TableId)?.Status == TableStatus.Occupied)
+                    {
+                        MessageBox.Show(this, "الطاولة مشغولة حالياً بطلب مفتوح", "تنبيه", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        return;
+                    }
+
                     _tableRepo.ConfirmReservation(res.ReservationId);
                     
                     var order = new TableOrder
@@ -417,7 +423,7 @@ namespace FastFoodSystem.UI.Forms
 
         /// <summary>
         /// Cancels the selected reservation after a Yes/No prompt, then sets its table to
-        /// Available.
+        /// Available unless it is occupied.
         /// </summary>
         private void CancelSelectedReservation()
         {
@@ -433,8 +439,12 @@ namespace FastFoodSystem.UI.Forms
                 try
                 {
                     _tableRepo.CancelReservation(res.ReservationId);
-                    // The null order id detaches any order from the table when it is freed.
-                    _tableRepo.UpdateTableStatus(res.TableId, TableStatus.Available, null);
+                    // An occupied table, by the seated party or by others, keeps its status and its
+                    // open order; any other is freed with no order.
+                    if (_tableRepo.GetTableById(res.TableId)?.Status != TableStatus.Occupied)
+                    {
+                        _tableRepo.UpdateTableStatus(res.TableId, TableStatus.Available, null);
+                    }
                     
                     MessageBox.Show(this, "تم إلغاء الحجز وتحرير الطاولة بنجاح", "تم", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     LoadReservations();

@@ -124,7 +124,8 @@ namespace FastFoodSystem.UI.Forms
 
         private void LoadTables()
         {
-            _flowTables.Controls.Clear();
+            // Disposing an old card removes it from the panel and releases its menu, tooltip and font.
+            foreach (var oldCard in _flowTables.Controls.Cast<Control>().ToList()) oldCard.Dispose();
             _tables = _tableRepo.GetAllTables();
 
             foreach (var table in _tables)
@@ -241,7 +242,8 @@ namespace FastFoodSystem.UI.Forms
             };
             btnDeleteTable.FlatAppearance.BorderColor = Color.FromArgb(252, 165, 165);
             btnDeleteTable.FlatAppearance.BorderSize = 1;
-            new ToolTip().SetToolTip(btnDeleteTable, "حذف هذه الطاولة");
+            var toolTip = new ToolTip();
+            toolTip.SetToolTip(btnDeleteTable, "حذف هذه الطاولة");
             btnDeleteTable.Click += (s, e) => DeleteTable(table);
             card.Controls.Add(btnDeleteTable);
 
@@ -263,6 +265,7 @@ namespace FastFoodSystem.UI.Forms
             contextMenu.Items.Add(deleteItem);
 
             card.ContextMenuStrip = contextMenu;
+            card.Disposed += (s, e) => { toolTip.Dispose(); contextMenu.Dispose(); btnDeleteTable.Font.Dispose(); };
 
             card.Click += (s, e) => SelectTable(table);
             card.MouseEnter += (s, e) => card.BackColor = Color.FromArgb(245, 245, 245);
@@ -280,7 +283,7 @@ namespace FastFoodSystem.UI.Forms
 
         private void ShowSidePanel()
         {
-            _pnlSidePanel.Controls.Clear();
+            foreach (var oldControl in _pnlSidePanel.Controls.Cast<Control>().ToList()) oldControl.Dispose();
             _pnlSidePanel.Visible = true;
 
             if (_selectedTable == null) return;

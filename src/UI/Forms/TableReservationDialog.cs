@@ -183,14 +183,14 @@ namespace FastFoodSystem.UI.Forms
             // Date
             CreateLabel("تاريخ الحجز:", 25, yPos);
             // A MinDate of today blocks past dates, and only the date part of this picker is
-            // saved.
+            // saved. It starts on the day of the default time below, an hour from now.
             _dtpDate = new DateTimePicker
             {
                 Location = new Point(140, yPos - 4),
                 Size = new Size(160, 28),
                 Font = new Font("Segoe UI", 10),
                 Format = DateTimePickerFormat.Short,
-                Value = DateTime.Today,
+                Value = DateTime.Now.AddHours(1).Date,
                 MinDate = DateTime.Today
             };
             Controls.Add(_dtpDate);
@@ -206,8 +206,8 @@ namespace FastFoodSystem.UI.Forms
             Controls.Add(lblTime);
 
             // Only the TimeOfDay of this picker is saved, paired with the day from the date
-            // picker. The default is an hour from now, so at 23:30 it shows 00:30 while the date
-            // stays today.
+            // picker. The default is an hour from now, so at 23:30 it shows 00:30 and the date
+            // picker tomorrow.
             _dtpTime = new DateTimePicker
             {
                 Location = new Point(370, yPos - 4),
@@ -363,7 +363,11 @@ namespace FastFoodSystem.UI.Forms
                 // is filled.
                 _cmbCustomers.SelectedIndex = 0;
             }
-            catch { }
+            catch (Exception ex)
+            {
+                // The list stays as it was, so Confirm adds no customer while it was never loaded.
+                MessageBox.Show(this, "خطأ في تحميل العملاء: " + ex.Message, "خطأ", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         private void CmbCustomers_SelectedIndexChanged(object? sender, EventArgs e)
@@ -453,11 +457,11 @@ namespace FastFoodSystem.UI.Forms
                 string name = _txtCustomerName.Text.Trim();
                 string phone = _txtCustomerPhone.Text.Trim();
 
-                // A guest counts as known if any saved customer has the same phone, compared
-                // without trimming the stored value, or the same name ignoring case. Only unknown
-                // guests are added, with an empty address and zero balance and points.
-                bool customerExists = _customersList != null && _customersList.Any(c => 
-                    (!string.IsNullOrEmpty(phone) && c.Phone == phone) || 
+                // A guest counts as known if any saved customer has the same phone, both trimmed,
+                // or the same name ignoring case, or if the customers could not be loaded. Only
+                // unknown guests are added, with an empty address and zero balance and points.
+                bool customerExists = _customersList == null || _customersList.Any(c => 
+                    (!string.IsNullOrEmpty(phone) && c.Phone?.Trim() == phone) || 
                     c.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
 
                 if (!customerExists && !string.IsNullOrWhiteSpace(name))
@@ -470,16 +474,18 @@ namespace FastFoodSystem.UI.Forms
                         Balance = 0,
                         Points = 0
                     });
+                    // Reloaded so that a second confirm after a failed save finds this customer.
+                    LoadCustomers();
                 }
 
                 // Save
                 _tableRepo.AddReservation(reservation);
 
                 // Set status if it's for today
-                if (reservation.ReservationDate.Date == DateTime.Today)
+                if (reservation.ReservationDate.Date == DateTime.Today && table.Status != TableStatus.Occupied)
                 {
-                    // Only same-day bookings change the table status. A booking for a later date
-                    // leaves the status as it is.
+                    // Only same-day bookings change the table status. A booking for a later date,
+                    // or on a table now occupied with its open order, leaves the status as it is.
                     _tableRepo.UpdateTableStatus(table.TableId, TableStatus.Reserved);
                 }
 
