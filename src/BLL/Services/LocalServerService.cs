@@ -57,24 +57,24 @@ namespace FastFoodSystem.BLL.Services
             if (!File.Exists(exe)) throw new FileNotFoundException("MySQL path not found");
 
             // Install Service
-            RunCommand(exe, $"--install MySQL_FastFood");
+            RunCommand(exe, $"--install {ServiceName}");
         }
 
         public void UninstallService()
         {
             string exe = GetMysqlPath();
             try { StopService(); } catch { }
-            RunCommand(exe, $"--remove MySQL_FastFood");
+            RunCommand(exe, $"--remove {ServiceName}");
         }
 
         public void StartWindowsService()
         {
-            RunCommand("net", "start MySQL_FastFood");
+            RunCommand("net", $"start {ServiceName}");
         }
 
         public void StopService()
         {
-            RunCommand("net", "stop MySQL_FastFood");
+            RunCommand("net", $"stop {ServiceName}");
         }
 
         private void RunCommand(string exe, string args)

@@ -35,7 +35,7 @@ namespace FastFoodSystem.DAL.Repositories
         {
             // On a hit no query runs. On a miss the freshly mapped list is handed to
             // CacheManager.CacheProducts before it is returned.
-            if (CacheManager.TryGet<List<Product>>("Products_All", out var cached))
+            if (CacheManager.TryGet<List<Product>>(CacheManager.PRODUCTS_KEY, out var cached))
                 return cached;
                 
             string sql = "SELECT * FROM products WHERE is_active = 1";
