@@ -196,22 +196,22 @@ namespace FastFoodSystem.DAL.Repositories
                     try
                     {
                         // Transaction kaydı ekle
-                        string sql1 = @"INSERT INTO LoyaltyTransactions 
+                        string ledgerSql = @"INSERT INTO LoyaltyTransactions 
                             (LoyaltyCustomerId, SaleId, TransactionType, Points, Description, TransactionDate)
                             VALUES (@CustomerId, @SaleId, 'Earned', @Points, @Description, NOW())";
 
-                        using (var cmd1 = new MySqlCommand(sql1, conn, transaction))
+                        using (var ledgerCmd = new MySqlCommand(ledgerSql, conn, transaction))
                         {
-                            cmd1.Parameters.AddWithValue("@CustomerId", loyaltyCustomerId);
+                            ledgerCmd.Parameters.AddWithValue("@CustomerId", loyaltyCustomerId);
                             // SaleId is stored as NULL when the points are not tied to a sale.
-                            cmd1.Parameters.AddWithValue("@SaleId", saleId ?? (object)DBNull.Value);
-                            cmd1.Parameters.AddWithValue("@Points", points);
-                            cmd1.Parameters.AddWithValue("@Description", description);
-                            cmd1.ExecuteNonQuery();
+                            ledgerCmd.Parameters.AddWithValue("@SaleId", saleId ?? (object)DBNull.Value);
+                            ledgerCmd.Parameters.AddWithValue("@Points", points);
+                            ledgerCmd.Parameters.AddWithValue("@Description", description);
+                            ledgerCmd.ExecuteNonQuery();
                         }
 
                         // Müşteri puanını güncelle
-                        string sql2 = @"UPDATE LoyaltyCustomers 
+                        string pointsSql = @"UPDATE LoyaltyCustomers 
                             SET TotalPoints = TotalPoints + @Points,
                                 LastVisit = NOW(),
                                 VisitCount = VisitCount + 1
@@ -219,11 +219,11 @@ namespace FastFoodSystem.DAL.Repositories
 
                         // LastVisit and the ledger row's TransactionDate both use NOW(), so they
                         // take the database server's clock, not the client's.
-                        using (var cmd2 = new MySqlCommand(sql2, conn, transaction))
+                        using (var pointsCmd = new MySqlCommand(pointsSql, conn, transaction))
                         {
-                            cmd2.Parameters.AddWithValue("@Id", loyaltyCustomerId);
-                            cmd2.Parameters.AddWithValue("@Points", points);
-                            cmd2.ExecuteNonQuery();
+                            pointsCmd.Parameters.AddWithValue("@Id", loyaltyCustomerId);
+                            pointsCmd.Parameters.AddWithValue("@Points", points);
+                            pointsCmd.ExecuteNonQuery();
                         }
 
                         // Commits only after both statements succeed. Any exception rolls back the
@@ -259,30 +259,30 @@ namespace FastFoodSystem.DAL.Repositories
                     try
                     {
                         // Transaction kaydı ekle
-                        string sql1 = @"INSERT INTO LoyaltyTransactions 
+                        string ledgerSql = @"INSERT INTO LoyaltyTransactions 
                             (LoyaltyCustomerId, TransactionType, Points, Description, TransactionDate)
                             VALUES (@CustomerId, 'Redeemed', @Points, @Description, NOW())";
 
-                        using (var cmd1 = new MySqlCommand(sql1, conn, transaction))
+                        using (var ledgerCmd = new MySqlCommand(ledgerSql, conn, transaction))
                         {
-                            cmd1.Parameters.AddWithValue("@CustomerId", loyaltyCustomerId);
+                            ledgerCmd.Parameters.AddWithValue("@CustomerId", loyaltyCustomerId);
                             // Negated only for the ledger row; the UPDATE below adds the positive
                             // value.
-                            cmd1.Parameters.AddWithValue("@Points", -points);
-                            cmd1.Parameters.AddWithValue("@Description", description);
-                            cmd1.ExecuteNonQuery();
+                            ledgerCmd.Parameters.AddWithValue("@Points", -points);
+                            ledgerCmd.Parameters.AddWithValue("@Description", description);
+                            ledgerCmd.ExecuteNonQuery();
                         }
 
                         // Müşteri puanını güncelle
-                        string sql2 = @"UPDATE LoyaltyCustomers 
+                        string pointsSql = @"UPDATE LoyaltyCustomers 
                             SET UsedPoints = UsedPoints + @Points
                             WHERE LoyaltyCustomerId = @Id";
 
-                        using (var cmd2 = new MySqlCommand(sql2, conn, transaction))
+                        using (var pointsCmd = new MySqlCommand(pointsSql, conn, transaction))
                         {
-                            cmd2.Parameters.AddWithValue("@Id", loyaltyCustomerId);
-                            cmd2.Parameters.AddWithValue("@Points", points);
-                            cmd2.ExecuteNonQuery();
+                            pointsCmd.Parameters.AddWithValue("@Id", loyaltyCustomerId);
+                            pointsCmd.Parameters.AddWithValue("@Points", points);
+                            pointsCmd.ExecuteNonQuery();
                         }
 
                         transaction.Commit();
