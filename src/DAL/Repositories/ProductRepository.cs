@@ -139,7 +139,7 @@ namespace FastFoodSystem.DAL.Repositories
         }
 
         /// <summary>
-        /// Gets models where stock is at or below a certain threshold.
+        /// Gets products whose stock is at or below a certain threshold.
         /// </summary>
         public List<Product> GetLowStockProducts(int threshold)
         {

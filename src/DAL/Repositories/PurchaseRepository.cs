@@ -51,7 +51,7 @@ namespace FastFoodSystem.DAL.Repositories
             DatabaseHelper.ExecuteNonQuery(sqlPurchaseItems);
         }
 
-        // Creates a Purchase (Bill from supplier), its items AND incresses Product Stock
+        // Creates a Purchase (Bill from supplier), its items and increases product stock
         public void CreatePurchase(Purchase purchase, List<PurchaseItem> items)
         {
             // 1. Insert Purchase Header and get ID

@@ -155,7 +155,7 @@ namespace FastFoodSystem.DAL.Repositories
         }
 
         /// <summary>
-        /// Gets total dynamic sales amounts for a specific day.
+        /// Gets the total sales amount for a specific day.
         /// </summary>
         public decimal GetTotalSales(DateTime date)
         {
