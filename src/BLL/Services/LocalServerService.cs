@@ -17,18 +17,18 @@ namespace FastFoodSystem.BLL.Services
         public string GetMysqlPath()
         {
             // 1. Try direct in StartupPath
-            string p1 = Path.Combine(Application.StartupPath, MysqlFolderName, MysqlExePath);
-            if (File.Exists(p1)) return p1;
+            string startupPath = Path.Combine(Application.StartupPath, MysqlFolderName, MysqlExePath);
+            if (File.Exists(startupPath)) return startupPath;
 
             // 2. Try relative to Current Directory
-            string p2 = Path.Combine(Directory.GetCurrentDirectory(), MysqlFolderName, MysqlExePath);
-            if (File.Exists(p2)) return p2;
+            string workingDirPath = Path.Combine(Directory.GetCurrentDirectory(), MysqlFolderName, MysqlExePath);
+            if (File.Exists(workingDirPath)) return workingDirPath;
 
             // 3. Try developer root (bin\Debug\net10.0-windows -> ../../.. -> root)
-            string p3 = Path.GetFullPath(Path.Combine(Application.StartupPath, @"..\..\..", MysqlFolderName, MysqlExePath));
-            if (File.Exists(p3)) return p3;
+            string projectRootPath = Path.GetFullPath(Path.Combine(Application.StartupPath, @"..\..\..", MysqlFolderName, MysqlExePath));
+            if (File.Exists(projectRootPath)) return projectRootPath;
 
-            return p1; // Default return 1st option even if not exists to catch error
+            return startupPath; // Default return 1st option even if not exists to catch error
         }
 
         public bool IsServiceInstalled()
