@@ -398,7 +398,7 @@ namespace FastFoodSystem.UI.Helpers
             form.FormBorderStyle = FormBorderStyle.FixedSingle;
             form.MaximizeBox = false;
             
-            // Phase 1: Handle Grids first and wrap them in a uniform Panel
+            // Handle grids first and wrap them in a uniform Panel
             System.Collections.Generic.List<DataGridView> gridsToWrap = new System.Collections.Generic.List<DataGridView>();
             // Grids are only collected here and moved afterwards, because reparenting a control
             // inside this loop would change form.Controls while it is being enumerated. Only
