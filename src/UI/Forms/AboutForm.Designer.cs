@@ -31,7 +31,7 @@ namespace FastFoodSystem.UI.Forms
             lblAppName = new System.Windows.Forms.Label();
             lblVersion = new System.Windows.Forms.Label();
             lblLicensedTo = new System.Windows.Forms.Label();
-            lblActivationId = new System.Windows.Forms.Label();
+            lblActivationStatus = new System.Windows.Forms.Label();
             lblVersionInfo = new System.Windows.Forms.Label();
             lblDeveloper = new System.Windows.Forms.Label();
             lblPhone = new System.Windows.Forms.Label();
@@ -71,15 +71,15 @@ namespace FastFoodSystem.UI.Forms
             lblLicensedTo.TabIndex = 6;
             lblLicensedTo.Text = "الشركة:";
             // 
-            // lblActivationId
+            // lblActivationStatus
             // 
-            lblActivationId.AutoSize = true;
-            lblActivationId.Font = new System.Drawing.Font("Segoe UI", 10F, System.Drawing.FontStyle.Bold);
-            lblActivationId.Location = new System.Drawing.Point(40, 130);
-            lblActivationId.Name = "lblActivationId";
-            lblActivationId.Size = new System.Drawing.Size(68, 19);
-            lblActivationId.TabIndex = 7;
-            lblActivationId.Text = "التفعيل:";
+            lblActivationStatus.AutoSize = true;
+            lblActivationStatus.Font = new System.Drawing.Font("Segoe UI", 10F, System.Drawing.FontStyle.Bold);
+            lblActivationStatus.Location = new System.Drawing.Point(40, 130);
+            lblActivationStatus.Name = "lblActivationStatus";
+            lblActivationStatus.Size = new System.Drawing.Size(68, 19);
+            lblActivationStatus.TabIndex = 7;
+            lblActivationStatus.Text = "التفعيل:";
             // 
             // lblVersionInfo
             // 
@@ -151,7 +151,7 @@ namespace FastFoodSystem.UI.Forms
             ClientSize = new System.Drawing.Size(400, 345);
             Controls.Add(btnCheckUpdate);
             Controls.Add(lblVersionInfo);
-            Controls.Add(lblActivationId);
+            Controls.Add(lblActivationStatus);
             Controls.Add(lblLicensedTo);
             Controls.Add(lblPhone);
             Controls.Add(label1);
@@ -174,7 +174,7 @@ namespace FastFoodSystem.UI.Forms
         private System.Windows.Forms.Label lblAppName;
         private System.Windows.Forms.Label lblVersion;
         private System.Windows.Forms.Label lblLicensedTo;
-        private System.Windows.Forms.Label lblActivationId;
+        private System.Windows.Forms.Label lblActivationStatus;
         private System.Windows.Forms.Label lblVersionInfo;
         private System.Windows.Forms.Label lblDeveloper;
         private System.Windows.Forms.Label lblPhone;

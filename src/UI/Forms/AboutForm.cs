@@ -46,7 +46,7 @@ namespace FastFoodSystem.UI.Forms
                 // instead of throwing.
                 if (lblLicensedTo != null) lblLicensedTo.Text = "الشركة: " + comp;
 
-                if (lblActivationId != null)
+                if (lblActivationStatus != null)
                 {
                     // Check License Status with LicenseManager
                     var status = BLL.Managers.LicenseManager.CheckLicense(false);
@@ -62,47 +62,47 @@ namespace FastFoodSystem.UI.Forms
                             {
                                 if (info.Item2 > 0)
                                 {
-                                    lblActivationId.Text = $"✅ التفعيل: نشط - تفعيل سنوي ({info.Item2} أيام متبقية)";
-                                    lblActivationId.ForeColor = Color.Blue;
+                                    lblActivationStatus.Text = $"✅ التفعيل: نشط - تفعيل سنوي ({info.Item2} أيام متبقية)";
+                                    lblActivationStatus.ForeColor = Color.Blue;
                                 }
                                 else
                                 {
-                                    lblActivationId.Text = "❌ التفعيل: انتهى التفعيل السنوي";
-                                    lblActivationId.ForeColor = Color.Red;
+                                    lblActivationStatus.Text = "❌ التفعيل: انتهى التفعيل السنوي";
+                                    lblActivationStatus.ForeColor = Color.Red;
                                 }
                             }
                             else if (info.Item1 == "Permanent")
                             {
-                                lblActivationId.Text = "✅ التفعيل: نشط - تفعيل دائم";
-                                lblActivationId.ForeColor = Color.Green;
+                                lblActivationStatus.Text = "✅ التفعيل: نشط - تفعيل دائم";
+                                lblActivationStatus.ForeColor = Color.Green;
                             }
                             else
                             {
-                                lblActivationId.Text = "✅ التفعيل: نشط - تفعيل دائم";
-                                lblActivationId.ForeColor = Color.Green;
+                                lblActivationStatus.Text = "✅ التفعيل: نشط - تفعيل دائم";
+                                lblActivationStatus.ForeColor = Color.Green;
                             }
                             break;
 
                         case BLL.Managers.LicenseManager.LicenseStatus.TrialActive:
                             int daysLeft = BLL.Managers.LicenseManager.GetTrialDaysLeft();
-                            lblActivationId.Text = $"⏳ التفعيل: فترة تجريبية ({daysLeft} أيام متبقية)";
-                            lblActivationId.ForeColor = Color.Orange;
+                            lblActivationStatus.Text = $"⏳ التفعيل: فترة تجريبية ({daysLeft} أيام متبقية)";
+                            lblActivationStatus.ForeColor = Color.Orange;
                             break;
 
                         case BLL.Managers.LicenseManager.LicenseStatus.TrialExpired:
-                            lblActivationId.Text = "❌ التفعيل: انتهت الفترة التجريبية";
-                            lblActivationId.ForeColor = Color.Red;
+                            lblActivationStatus.Text = "❌ التفعيل: انتهت الفترة التجريبية";
+                            lblActivationStatus.ForeColor = Color.Red;
                             break;
 
                         case BLL.Managers.LicenseManager.LicenseStatus.Invalid:
-                            lblActivationId.Text = "❌ التفعيل: غير مفعل";
-                            lblActivationId.ForeColor = Color.Red;
+                            lblActivationStatus.Text = "❌ التفعيل: غير مفعل";
+                            lblActivationStatus.ForeColor = Color.Red;
                             break;
 
                         // Catches any status value not listed above, shown in gray.
                         default:
-                            lblActivationId.Text = "⚠️ التفعيل: حالة غير معروفة";
-                            lblActivationId.ForeColor = Color.Gray;
+                            lblActivationStatus.Text = "⚠️ التفعيل: حالة غير معروفة";
+                            lblActivationStatus.ForeColor = Color.Gray;
                             break;
                     }
                 }
