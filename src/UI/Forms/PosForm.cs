@@ -299,7 +299,7 @@ namespace FastFoodSystem.UI.Forms
             RenderProducts();
         }
 
-        // ✅ Render the current page
+        // Render the current page
         private void RenderProducts()
         {
             // Old buttons are removed before the page slice is added. Page n covers indexes (n -
@@ -318,7 +318,7 @@ namespace FastFoodSystem.UI.Forms
             UpdatePaginationControls();
         }
 
-        private Size GetDynamicProductButtonSize() // ✅
+        private Size GetDynamicProductButtonSize()
         {
             // Picks 2, 3 or 4 columns from the usable width (the width minus 22, at least 200),
             // then clamps buttons to 120–220 wide and 135–165 high. A 455 panel gives 433 usable,
@@ -345,7 +345,7 @@ namespace FastFoodSystem.UI.Forms
             return new Size(optimalWidth, optimalHeight);
         }
 
-        // ✅ Recalculate size on resize
+        // Recalculate size on resize
         private void PnlProducts_Resize(object sender, EventArgs e)
         {
             // With no page shown there is nothing to resize. Only product buttons, found by a
@@ -364,7 +364,7 @@ namespace FastFoodSystem.UI.Forms
             }
         }
 
-        // ✅ Center pagination controls
+        // Center pagination controls
         private void CenterPaginationControls()
         {
             if (pnlPagination == null || lblPageNumber == null || btnNext == null || btnPrev == null) return;
@@ -404,7 +404,7 @@ namespace FastFoodSystem.UI.Forms
                 Font = new System.Drawing.Font(StyleHelper.DefaultFontName, 10f, System.Drawing.FontStyle.Bold),
                 TextAlign = ContentAlignment.BottomCenter,
                 Cursor = Cursors.Hand,
-                Margin = new Padding(5), // ✅ Add padding between products
+                Margin = new Padding(5), // Add padding between products
                 Tag = prod
             };
 
@@ -538,7 +538,7 @@ namespace FastFoodSystem.UI.Forms
             return btn;
         }
 
-        // ✅ Update pagination controls
+        // Update pagination controls
         private void UpdatePaginationControls()
         {
             // The page count rounds up, and an empty list still counts as one page, so the label
@@ -1092,7 +1092,7 @@ namespace FastFoodSystem.UI.Forms
         {
             using (var form = new Form())
             {
-                // ✅ تحديد الفورم الأب الصحيح (لو موجود في ParentPanel)
+                // تحديد الفورم الأب الصحيح (لو موجود في ParentPanel)
                 Form parentForm = this.FindForm() ?? this;
 
                 form.Text = "بحث بالباركود";
@@ -1130,7 +1130,7 @@ namespace FastFoodSystem.UI.Forms
 
                 txtBarcode.Focus();
 
-                // ✅ عرض الفورم مع تمرير الأب الصحيح
+                // عرض الفورم مع تمرير الأب الصحيح
                 if (form.ShowDialog(parentForm) == DialogResult.OK)
                 {
                     SearchAndAddByBarcode(txtBarcode.Text);
