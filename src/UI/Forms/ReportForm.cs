@@ -22,7 +22,7 @@ namespace FastFoodSystem.UI.Forms
         /// Sales rows come from this repository, while the profit and loss figures and both
         /// statements come from _reportingRepo.
         /// </summary>
-        private readonly SaleRepository _repo;
+        private readonly SaleRepository _saleRepo;
         private readonly ReportingRepository _reportingRepo;
         private readonly SupplierRepository _supplierRepo;
         private readonly CustomerRepository _customerRepo;
@@ -35,7 +35,7 @@ namespace FastFoodSystem.UI.Forms
         {
             InitializeComponent();
             Helpers.StyleHelper.ApplyFormStyle(this);
-            _repo = new SaleRepository();
+            _saleRepo = new SaleRepository();
             _reportingRepo = new ReportingRepository();
             _supplierRepo = new SupplierRepository();
             _customerRepo = new CustomerRepository();
@@ -231,7 +231,7 @@ namespace FastFoodSystem.UI.Forms
         {
             try
             {
-                var list = _repo.GetSalesByDate(dtpFrom.Value, dtpTo.Value);
+                var list = _saleRepo.GetSalesByDate(dtpFrom.Value, dtpTo.Value);
                 dgvSales.DataSource = list;
                 Helpers.StyleHelper.ApplyGridStyle(dgvSales);
                 
