@@ -83,19 +83,19 @@ namespace FastFoodSystem.UI.Forms
                 // up; the error message shows only the first path.
                 if (!File.Exists(mysqldPath))
                 {
-                    string wrongPath = Path.Combine(Directory.GetParent(currentDir.TrimEnd(Path.DirectorySeparatorChar)).FullName, "mysql", "bin", "mysqld.exe");
-                    if (File.Exists(wrongPath))
+                    string parentPath = Path.Combine(Directory.GetParent(currentDir.TrimEnd(Path.DirectorySeparatorChar)).FullName, "mysql", "bin", "mysqld.exe");
+                    if (File.Exists(parentPath))
                     {
-                        mysqldPath = wrongPath;
+                        mysqldPath = parentPath;
                     }
                     else
                     {
                         // Three levels up lets a build output folder nested three deep reach the
                         // folder above it.
-                        string fullPath = Path.Combine(currentDir, "..", "..", "..", "mysql", "bin", "mysqld.exe");
-                        if (File.Exists(fullPath))
+                        string threeUpPath = Path.Combine(currentDir, "..", "..", "..", "mysql", "bin", "mysqld.exe");
+                        if (File.Exists(threeUpPath))
                         {
-                            mysqldPath = fullPath;
+                            mysqldPath = threeUpPath;
                         }
                         else
                         {
