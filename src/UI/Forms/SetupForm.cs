@@ -120,14 +120,14 @@ namespace FastFoodSystem.UI.Forms
                 if (process != null && process.ExitCode != 0) throw new Exception("mysqld --install: exit code " + process.ExitCode);
                 
                 // Now start the service
-                var startInfo2 = new System.Diagnostics.ProcessStartInfo();
-                startInfo2.FileName = "net";
-                startInfo2.Arguments = "start MySQL_FastFood";
-                startInfo2.Verb = "runas";
-                startInfo2.UseShellExecute = true;
-                using var process2 = System.Diagnostics.Process.Start(startInfo2);
-                process2?.WaitForExit();
-                if (process2 != null && process2.ExitCode != 0) throw new Exception("net start: exit code " + process2.ExitCode);
+                var netStartInfo = new System.Diagnostics.ProcessStartInfo();
+                netStartInfo.FileName = "net";
+                netStartInfo.Arguments = "start MySQL_FastFood";
+                netStartInfo.Verb = "runas";
+                netStartInfo.UseShellExecute = true;
+                using var netStart = System.Diagnostics.Process.Start(netStartInfo);
+                netStart?.WaitForExit();
+                if (netStart != null && netStart.ExitCode != 0) throw new Exception("net start: exit code " + netStart.ExitCode);
 
                 // This appears only when both commands exit with code 0.
                 MessageBox.Show("تم تثبيت وتشغيل خدمة قاعدة البيانات بنجاح!", "نجاح", MessageBoxButtons.OK, MessageBoxIcon.Information);
