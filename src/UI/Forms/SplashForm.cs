@@ -115,7 +115,7 @@ namespace FastFoodSystem.UI.Forms
                     lblStatus.Text = "Preparing Interface...";
                 else if (progressBar.Value == 90)
                     lblStatus.Text = "Almost Ready...";
-                else if (progressBar.Value >= 100)
+                else if (progressBar.Value >= progressBar.Maximum)
                     this.Close();
             }
         }
