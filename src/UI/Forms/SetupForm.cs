@@ -83,19 +83,19 @@ namespace FastFoodSystem.UI.Forms
                 // up; the error message shows only the first path.
                 if (!File.Exists(mysqldPath))
                 {
-                    string wrongPath = Path.Combine(Directory.GetParent(currentDir.TrimEnd(Path.DirectorySeparatorChar)).FullName, "mysql", "bin", "mysqld.exe");
-                    if (File.Exists(wrongPath))
+                    string parentPath = Path.Combine(Directory.GetParent(currentDir.TrimEnd(Path.DirectorySeparatorChar)).FullName, "mysql", "bin", "mysqld.exe");
+                    if (File.Exists(parentPath))
                     {
-                        mysqldPath = wrongPath;
+                        mysqldPath = parentPath;
                     }
                     else
                     {
                         // Three levels up lets a build output folder nested three deep reach the
                         // folder above it.
-                        string fullPath = Path.Combine(currentDir, "..", "..", "..", "mysql", "bin", "mysqld.exe");
-                        if (File.Exists(fullPath))
+                        string threeUpPath = Path.Combine(currentDir, "..", "..", "..", "mysql", "bin", "mysqld.exe");
+                        if (File.Exists(threeUpPath))
                         {
-                            mysqldPath = fullPath;
+                            mysqldPath = threeUpPath;
                         }
                         else
                         {
@@ -120,14 +120,14 @@ namespace FastFoodSystem.UI.Forms
                 if (process != null && process.ExitCode != 0) throw new Exception("mysqld --install: exit code " + process.ExitCode);
                 
                 // Now start the service
-                var startInfo2 = new System.Diagnostics.ProcessStartInfo();
-                startInfo2.FileName = "net";
-                startInfo2.Arguments = "start MySQL_FastFood";
-                startInfo2.Verb = "runas";
-                startInfo2.UseShellExecute = true;
-                using var process2 = System.Diagnostics.Process.Start(startInfo2);
-                process2?.WaitForExit();
-                if (process2 != null && process2.ExitCode != 0) throw new Exception("net start: exit code " + process2.ExitCode);
+                var netStartInfo = new System.Diagnostics.ProcessStartInfo();
+                netStartInfo.FileName = "net";
+                netStartInfo.Arguments = "start MySQL_FastFood";
+                netStartInfo.Verb = "runas";
+                netStartInfo.UseShellExecute = true;
+                using var netStart = System.Diagnostics.Process.Start(netStartInfo);
+                netStart?.WaitForExit();
+                if (netStart != null && netStart.ExitCode != 0) throw new Exception("net start: exit code " + netStart.ExitCode);
 
                 // This appears only when both commands exit with code 0.
                 MessageBox.Show("تم تثبيت وتشغيل خدمة قاعدة البيانات بنجاح!", "نجاح", MessageBoxButtons.OK, MessageBoxIcon.Information);
