@@ -91,7 +91,7 @@ namespace FastFoodSystem.UI.Forms
             this.Controls.Add(headerPanel);
 
             // Bottom Action Panel
-            var topPanel = new Panel
+            var actionPanel = new Panel
             {
                 Dock = DockStyle.Bottom,
                 Height = 65,
@@ -175,8 +175,8 @@ namespace FastFoodSystem.UI.Forms
 
             // The button positions are fixed coordinates inside the bottom panel, which is docked
             // and does not move them.
-            topPanel.Controls.AddRange(new Control[] { btnAdd, btnEdit, btnToggle, btnDelete, btnClose });
-            this.Controls.Add(topPanel);
+            actionPanel.Controls.AddRange(new Control[] { btnAdd, btnEdit, btnToggle, btnDelete, btnClose });
+            this.Controls.Add(actionPanel);
 
             // Grid
             _dgvAreas = new DataGridView
@@ -232,7 +232,7 @@ namespace FastFoodSystem.UI.Forms
             // then takes only the space between them instead of sliding underneath.
             _dgvAreas.BringToFront();
             headerPanel.SendToBack();
-            topPanel.SendToBack();
+            actionPanel.SendToBack();
         }
 
         private void LoadAreas()
