@@ -359,7 +359,7 @@ namespace FastFoodSystem.UI.Forms
         /// </summary>
         private Button CreateFilterButton(string text, int width = 100)
         {
-            var btn = new Button
+            return new Button
             {
                 Text = text,
                 Size = new Size(width, 36),
@@ -370,7 +370,6 @@ namespace FastFoodSystem.UI.Forms
                 ForeColor = Color.FromArgb(52, 73, 94),
                 Cursor = Cursors.Hand
             };
-            return btn;
         }
 
         /// <summary>
