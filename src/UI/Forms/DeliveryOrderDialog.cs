@@ -480,10 +480,9 @@ namespace FastFoodSystem.UI.Forms
             }
 
             // Status matching
-            int statusIdx = (int)_existingOrder.Status;
             // The enum value is used directly as the item index, so a value outside 0 to 5 throws
             // ArgumentOutOfRangeException.
-            _cmbStatus.SelectedIndex = statusIdx;
+            _cmbStatus.SelectedIndex = (int)_existingOrder.Status;
 
             // Payment method matching
             if (_existingOrder.PaymentMethod?.ToLower() == "card") _cmbPaymentMethod.SelectedIndex = 1;
