@@ -241,7 +241,7 @@ namespace FastFoodSystem.UI.Forms
 
             yPos += 55;
 
-            // Section 9: Total Display
+            // Total Display
             _lblTotalWithFee = new Label
             {
                 Text = "رسوم التوصيل: 100.00 دج",
@@ -251,7 +251,7 @@ namespace FastFoodSystem.UI.Forms
                 ForeColor = StyleHelper.Colors.Primary
             };
 
-            // Section 10: Buttons
+            // Buttons
             Button btnConfirm = new Button
             {
                 Text = "تأكيد الطلب",
