@@ -33,7 +33,7 @@ namespace FastFoodSystem.UI.Forms
         private ComboBox _cmbAreas;
         private NumericUpDown _numDeliveryFee;
         private ComboBox _cmbDrivers;
-        private Label _lblTotalWithFee;
+        private Label _lblDeliveryFee;
 
         /// <summary>
         /// Null means no driver was chosen; it is set only when the dialog is confirmed.
@@ -204,7 +204,7 @@ namespace FastFoodSystem.UI.Forms
                 Value = 100
             };
             // Any fee change, whether typed or set from an area, refreshes the fee label.
-            _numDeliveryFee.ValueChanged += (s, e) => UpdateTotalDisplay();
+            _numDeliveryFee.ValueChanged += (s, e) => UpdateFeeDisplay();
 
             yPos += 45;
 
@@ -241,8 +241,8 @@ namespace FastFoodSystem.UI.Forms
 
             yPos += 55;
 
-            // Total Display
-            _lblTotalWithFee = new Label
+            // Fee Display
+            _lblDeliveryFee = new Label
             {
                 Text = "رسوم التوصيل: 100.00 دج",
                 Location = new Point(20, yPos),
@@ -283,7 +283,7 @@ namespace FastFoodSystem.UI.Forms
                 this.DialogResult = DialogResult.Cancel;
             };
 
-            this.Controls.AddRange(new Control[] { _cmbCustomerSearch, _txtCustomerName, _txtCustomerPhone, _txtDeliveryAddress, _cmbAreas, btnEditAreas, _numDeliveryFee, _cmbDrivers, btnManageDrivers, _lblTotalWithFee, btnConfirm, btnCancel });
+            this.Controls.AddRange(new Control[] { _cmbCustomerSearch, _txtCustomerName, _txtCustomerPhone, _txtDeliveryAddress, _cmbAreas, btnEditAreas, _numDeliveryFee, _cmbDrivers, btnManageDrivers, _lblDeliveryFee, btnConfirm, btnCancel });
         }
 
         /// <summary>
@@ -456,7 +456,7 @@ namespace FastFoodSystem.UI.Forms
                     _numDeliveryFee.Value = areas[0].DeliveryFee;
                 }
                 // Runs even when there are no areas, so the label matches the current fee.
-                UpdateTotalDisplay();
+                UpdateFeeDisplay();
             }
             catch (Exception ex)
             {
@@ -470,14 +470,14 @@ namespace FastFoodSystem.UI.Forms
             if (_cmbAreas.SelectedItem is DeliveryArea area)
             {
                 _numDeliveryFee.Value = area.DeliveryFee;
-                UpdateTotalDisplay();
+                UpdateFeeDisplay();
             }
         }
 
-        private void UpdateTotalDisplay()
+        private void UpdateFeeDisplay()
         {
             // F2 always shows two decimals, so a fee of 150 reads as 150.00.
-            _lblTotalWithFee.Text = $"رسوم التوصيل: {_numDeliveryFee.Value:F2} دج";
+            _lblDeliveryFee.Text = $"رسوم التوصيل: {_numDeliveryFee.Value:F2} دج";
         }
 
         private void BtnConfirm_Click(object sender, EventArgs e)
