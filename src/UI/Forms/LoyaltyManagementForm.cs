@@ -375,7 +375,7 @@ namespace FastFoodSystem.UI.Forms
             // from the repository here.
             txtSearchCustomer.TextChanged += (s, e) => FilterCustomers();
 
-            var lblLevlFilter = new Label { Text = "المستوى:", Font = new Font("Segoe UI", 10F, FontStyle.Bold), ForeColor = Color.FromArgb(73, 80, 87), AutoSize = true, Margin = new Padding(0, 7, 8, 0) };
+            var lblLevelFilter = new Label { Text = "المستوى:", Font = new Font("Segoe UI", 10F, FontStyle.Bold), ForeColor = Color.FromArgb(73, 80, 87), AutoSize = true, Margin = new Padding(0, 7, 8, 0) };
             cmbCustomerLevelFilter = new ComboBox
             {
                 DropDownStyle = ComboBoxStyle.DropDownList,
@@ -392,7 +392,7 @@ namespace FastFoodSystem.UI.Forms
             cmbCustomerLevelFilter.SelectedIndex = 0;
             cmbCustomerLevelFilter.SelectedIndexChanged += (s, e) => FilterCustomers();
 
-            pnlFilters.Controls.AddRange(new Control[] { lblSearch, txtSearchCustomer, lblLevlFilter, cmbCustomerLevelFilter });
+            pnlFilters.Controls.AddRange(new Control[] { lblSearch, txtSearchCustomer, lblLevelFilter, cmbCustomerLevelFilter });
             searchPanel.Controls.Add(pnlFilters);
             // The counter panel is added after the filling filter panel, so it is docked first and
             // keeps its 175-pixel width; the filters take whatever width remains.
