@@ -1002,7 +1002,7 @@ namespace FastFoodSystem.UI.Forms
                 TextAlign = ContentAlignment.MiddleRight
             };
 
-            var headerBar = new Panel
+            var accentBar = new Panel
             {
                 Dock = DockStyle.Left,
                 Width = 6,
@@ -1023,7 +1023,7 @@ namespace FastFoodSystem.UI.Forms
             // The wrapper is added before the accent strip for the same reason: the strip docks
             // first and keeps its 6 pixels, and the wrapper fills the rest of the card.
             card.Controls.Add(pnlTextWrapper);
-            card.Controls.Add(headerBar);
+            card.Controls.Add(accentBar);
 
             return card;
         }
