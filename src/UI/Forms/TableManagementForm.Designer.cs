@@ -613,7 +613,7 @@ namespace FastFoodSystem.UI.Forms
 
             using (var dialog = new TableReservationDialog(_selectedTable))
             {
-                var parentForm = this.FindForm() ?? (Form)this;
+                var parentForm = this.FindForm() ?? this;
                 dialog.TopMost = parentForm.TopMost;
                 if (dialog.ShowDialog(parentForm) == DialogResult.OK)
                 {
@@ -627,7 +627,7 @@ namespace FastFoodSystem.UI.Forms
         {
             if (_selectedTable == null) return;
 
-            var parentForm = this.FindForm() ?? (Form)this;
+            var parentForm = this.FindForm() ?? this;
             var result = MessageBox.Show(parentForm,
                 $"هل أنت متأكد من إلغاء حجز طاولة {_selectedTable.TableNumber} وإعادتها لمتاحة؟",
                 "تأكيد إلغاء الحجز",
@@ -852,7 +852,7 @@ namespace FastFoodSystem.UI.Forms
         {
             using (var form = new ReservationManagementForm())
             {
-                var parentForm = this.FindForm() ?? (Form)this;
+                var parentForm = this.FindForm() ?? this;
                 form.TopMost = parentForm.TopMost;
                 form.ShowDialog(parentForm);
                 LoadTables();
