@@ -73,7 +73,7 @@ namespace FastFoodSystem.UI.Forms
 
         private void InitializeControls()
         {
-            // 1. Header Panel
+            // Header Panel
             var headerPanel = new Panel
             {
                 Dock = DockStyle.Top,
@@ -101,7 +101,7 @@ namespace FastFoodSystem.UI.Forms
             headerPanel.Controls.Add(_lblSummary);
             Controls.Add(headerPanel);
 
-            // 2. Toolbar Panel (Filters & Actions)
+            // Toolbar Panel (Filters & Actions)
             var toolbarPanel = new Panel
             {
                 Dock = DockStyle.Top,
@@ -140,7 +140,7 @@ namespace FastFoodSystem.UI.Forms
             toolbarPanel.Controls.Add(btnNew);
             Controls.Add(toolbarPanel);
 
-            // 3. Action Bottom Panel
+            // Action Bottom Panel
             var bottomPanel = new Panel
             {
                 Dock = DockStyle.Bottom,
@@ -207,7 +207,7 @@ namespace FastFoodSystem.UI.Forms
 
             Controls.Add(bottomPanel);
 
-            // 4. Main Grid
+            // Main Grid
             _dgvReservations = new DataGridView
             {
                 Dock = DockStyle.Fill,
