@@ -2,8 +2,8 @@
  * Shows today's figures on load: the sales total and invoice count from SaleRepository, and the
  * active products whose stock is at or below LowStockThreshold. MainForm makes a new instance
  * each time it shows the dashboard, so the figures are those of the moment it opens. Unlike the
- * other screens it makes no permission check: MainForm also opens it for a user with none of the
- * start permissions, as the page to land on, and it must not close itself then.
+ * other screens it makes no permission check: MainForm opens it only for a user with the
+ * ViewDashboard permission.
  */
 using System;
 using System.Drawing;

@@ -47,10 +47,6 @@ namespace FastFoodSystem.UI.Forms
             this.MinimizeBox = true;
             this.MaximizeBox = true;
             
-            this.FormBorderStyle = FormBorderStyle.Sizable;
-            this.MinimizeBox = true;
-            this.MaximizeBox = true;
-            
             // Both fields must be set before LoadBranding and ApplyPermissions, which read them;
             // ApplyPermissions may then overwrite the border and box settings made above.
             _currentUser = user;
